@@ -1,0 +1,175 @@
+using UnityEngine;
+using System.Collections.Generic;
+using GameAnalyticsSDK;
+using HG;
+
+public class GalaxyController : MonoBehaviour
+{
+	private MapNodeController[] levels;
+
+	[SerializeField]
+	public LevelsMapController mapController;
+
+	private LevelSelectorController levelSelector;
+
+	[SerializeField]
+	private TitleScreenController titleScreen;
+
+	[SerializeField]
+	public int galaxyID = -1;
+
+	[SerializeField]
+	public string completionAchievmentID;
+
+	[SerializeField]
+	public MapNodeController LastLevel;
+
+	[SerializeField]
+	public MapNodeController FirstLevel;
+
+	public bool IsLocked { get; set; }
+
+	/// <summary>
+	/// Returns true when there is no MapLockController child; otherwise the child decides.
+	/// </summary>
+	public bool checkLock()
+	{
+		MapLockController componentInChildren = GetComponentInChildren<MapLockController>();
+		if ((bool)componentInChildren)
+		{
+			return componentInChildren.checkLock();
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Applies the pending result only to the node whose scene matches. Clearing UnshownLevelInfo
+	/// means it is applied once; the locks are then rechecked and the selector moves on.
+	/// </summary>
+	private bool applyFromPlayer(MapNodeController level, PlayerInfo.EndLevelInfo unshownGameResult)
+	{
+		if (unshownGameResult != null && level.scene == unshownGameResult.levelName)
+		{
+			Game.Instance.Player.updateLevelInfo(unshownGameResult.Clone());
+			Game.Instance.Player.UnshownLevelInfo = null;
+			mapController.checkGalaxyLocks();
+			moveSelectorToNextLevel(level);
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Percentage of possible stars earned across child nodes: 9 of 12 gives 75. Also refreshes
+	/// levels.
+	/// </summary>
+	public float getStarsPercent()
+	{
+		levels = GetComponentsInChildren<MapNodeController>();
+		if (levels.Length == 0)
+		{
+			return 0f;
+		}
+		int maxStars = 0;
+		int starsCount = 0;
+		MapNodeController[] array = levels;
+		foreach (MapNodeController mapNodeController in array)
+		{
+			PlayerInfo.PlayerLevelInfo infoByName = Game.Instance.Player.getInfoByName(mapNodeController.scene);
+			maxStars += infoByName.getMaxStars();
+			starsCount += infoByName.StarsCount;
+		}
+		return (float)starsCount / (float)maxStars * 100f;
+	}
+
+	/// <summary>
+	/// Saved progress is set up and completion sampled before the pending result is applied, so the
+	/// achievements fire only for the change that result causes.
+	/// </summary>
+	private void Start()
+	{
+		levelSelector = mapController.levelSelector;
+		levels = GetComponentsInChildren<MapNodeController>();
+		List<MapNodeController> list = new List<MapNodeController>();
+		PlayerInfo.EndLevelInfo unshownLevelInfo = Game.Instance.Player.UnshownLevelInfo;
+		MapNodeController[] array = levels;
+		foreach (MapNodeController mapNodeController in array)
+		{
+			mapNodeController.galaxy = this;
+			PlayerInfo.PlayerLevelInfo infoByName = Game.Instance.Player.getInfoByName(mapNodeController.scene);
+			if (!infoByName.isCompleted())
+			{
+				mapNodeController.setStateAll(StarState.Inactive);
+				list.Add(mapNodeController);
+			}
+			else
+			{
+				StartCoroutine(mapNodeController.updateActiveState(infoByName, true));
+			}
+		}
+		// Incomplete nodes are handled in a second pass, after every node has been visited.
+		foreach (MapNodeController item in list)
+		{
+			item.checkActiveIncomplete();
+			item.setupTypes();
+		}
+		bool isCompleted = LastLevel.isCompleted;
+		bool wasFullyCompleted = getStarsPercent() >= 100f;
+		MapNodeController[] array2 = levels;
+		foreach (MapNodeController mapNodeController2 in array2)
+		{
+			bool applied = applyFromPlayer(mapNodeController2, unshownLevelInfo);
+			if (applied)
+			{
+				PlayerInfo.PlayerLevelInfo infoByName2 = Game.Instance.Player.getInfoByName(mapNodeController2.scene);
+				StartCoroutine(mapNodeController2.updateActiveState(infoByName2, unblock: false));
+			}
+		}
+		if (!isCompleted && LastLevel.isCompleted)
+		{
+			Game.Instance.Achievements.galaxyPassed();
+		}
+		if (!wasFullyCompleted && getStarsPercent() >= 100f)
+		{
+			Game.Instance.Achievements.galaxyFullyCompleted();
+		}
+		MapSunNodeController[] componentsInChildren = GetComponentsInChildren<MapSunNodeController>();
+		for (int i = 0; i < componentsInChildren.Length; i++)
+		{
+			componentsInChildren[i].checkLock();
+		}
+		// Sent on every Start while the last level is completed. An empty ID skips it.
+		if (LastLevel.isCompleted && !string.IsNullOrEmpty(completionAchievmentID))
+		{
+			UM_GameServiceManager.Instance.UnlockAchievement(this.completionAchievmentID);
+		}
+	}
+
+	private void Update()
+	{
+	}
+
+	/// <summary>
+	/// Nothing happens for a node with no next level. The selector moves to the next level's
+	/// galaxy, which may be another one, and the open sound plays when checkActiveIncomplete
+	/// returns true.
+	/// </summary>
+	private void moveSelectorToNextLevel(MapNodeController level)
+	{
+		MapNodeController nextLevel = level.getNextLevel();
+		if (!(nextLevel == null))
+		{
+			levelSelector.setParent(nextLevel.GetComponentInParent<GalaxyController>());
+			if (mapController.screenScrollEnabled())
+			{
+				MoveScrollToLevel componentInParent = GetComponentInParent<MoveScrollToLevel>();
+				componentInParent.MoveToLevel(nextLevel.gameObject);
+			}
+			levelSelector.MoveTo(nextLevel.transform.localPosition, 0.6f, 0.4f);
+			if (nextLevel.checkActiveIncomplete())
+			{
+				Game.Instance.SoundPlayer.PlaySound("Sounds/sound/open_level", 1f);
+			}
+		}
+	}
+}

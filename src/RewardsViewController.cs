@@ -1,0 +1,86 @@
+using UnityEngine;
+using CALRIVAN;
+
+/// <summary>
+/// Adds dust rewards as grid items, then scrolls through them one at a time, playing each item's
+/// animation toward the block receiver.
+/// </summary>
+public class RewardsViewController: MonoBehaviour
+{
+	const float firstDelay = 0.75f, movementDelay = 2.5f;
+
+	[SerializeField]
+	private UIGrid grid;
+
+	[SerializeField]
+	private DustRewardViewController dustRewardPrefab;
+
+	[SerializeField]
+	private FakeBlockReceiver blockReceiver;
+
+	private UICenterOnChild centerScript;
+
+	private int currentIndex = 0;
+
+	private Coroutine currentMovementCoroutine;
+
+	private void Start ()
+	{
+		centerScript = GetComponent<UICenterOnChild> ();
+	}
+
+	public void addReward ( int amount, string reason, string gameAnaliticsItemType ) 
+	{
+		// Dust is credited as soon as the reward is added, before anything scrolls into view.
+		Game.Instance.Player.addDust ( amount, gameAnaliticsItemType, true );
+
+		var objNed = NGUITools.AddChild ( grid.gameObject, dustRewardPrefab.gameObject );
+
+		var controller = objNed.GetComponent<DustRewardViewController> ();
+		controller.setup ( amount, reason );
+	}
+
+	public void startScrolling ()
+	{
+		// A single reward has nothing to scroll to.
+		if ( grid.GetChildList().Count == 1 )
+			return;
+
+		// Copying the first item to the end gives the last scroll step a target.
+		NGUITools.AddChild ( grid.gameObject, grid.GetChild ( 0 ).gameObject );
+		grid.Reposition ();
+
+		scrollAfterDelay ( firstDelay );
+	}
+
+	void scrollAfterDelay ( float delay = movementDelay )
+	{
+		currentMovementCoroutine = ParallelProcesses.RunAfterRealDelay ( this, delay, scrollToNext );
+	}
+
+	public void scrollToNext ()
+	{
+		currentIndex ++;
+
+		// The next step is scheduled only while children remain past the current index.
+		if ( currentIndex < grid.GetChildList().Count )
+			scrollAfterDelay ( movementDelay );
+
+		// Looked up after scheduling, so the chain stops only when the index reaches the end.
+		var t = grid.GetChild ( currentIndex );
+		centerScript.CenterOn ( t );
+
+
+		// Half a second later the centered item may already be destroyed, hence the null check.
+		ParallelProcesses.RunAfterRealDelay ( this, 0.5f, delegate ()
+		{
+			if ( t == null )
+				return;
+			
+			var comp = t.gameObject.GetComponent<DustRewardViewController> ();
+
+			if ( comp )
+				comp.playAnim ( blockReceiver.gameObject );
+		} );
+	}
+}
