@@ -1,5 +1,4 @@
 using HG;
-using Math3d;
 using UnityEngine;
 using Vector3 = UnityEngine.Vector3;
 

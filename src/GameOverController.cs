@@ -170,7 +170,7 @@ public class GameOverController : MonoBehaviour
 				starCountLabel.parent.GetComponent<UIWidget>().alpha = 0.4f;
 			}
 			// Passes -1 in the slot where a victory passes the star count.
-			PlayerInfo.EndLevelInfo endLevelInfo = new PlayerInfo.EndLevelInfo(Game.Instance.CurrentMapLevelInfo.galaxyName, Application.loadedLevelName, Game.Instance.LevelManager.energyUsed, -1, Game.Instance.HintsShown, false);
+			PlayerInfo.EndLevelInfo endLevelInfo = new PlayerInfo.EndLevelInfo(Application.loadedLevelName, Game.Instance.CurrentMapLevelInfo.galaxyName, Game.Instance.LevelManager.energyUsed, -1, Game.Instance.HintsShown, false);
 			Game.Instance.Player.updateStatisticWithInfo(endLevelInfo);
 			GameAnalytics.NewProgressionEvent(GAProgressionStatus.Fail, "standard", Game.Instance.CurrentMapLevelInfo.galaxyName, Application.loadedLevelName, Game.Instance.LevelManager.energyUsed);
 			// Counts failures in a row. A victory sets it back to zero, and so does showing the
@@ -270,7 +270,7 @@ public class GameOverController : MonoBehaviour
 		{
 			energyNewRecordLabel.gameObject.SetActive(value: true);
 		}
-		PlayerInfo.EndLevelInfo endLevelInfo = new PlayerInfo.EndLevelInfo(Application.loadedLevelName, Game.Instance.CurrentMapLevelInfo.galaxyName, Game.Instance.LevelManager.energyUsed, energyProgressController.starsToShow(), Game.Instance.HintsShown, isCompleted: true);
+		PlayerInfo.EndLevelInfo endLevelInfo = new PlayerInfo.EndLevelInfo(Application.loadedLevelName, Game.Instance.CurrentMapLevelInfo.galaxyName, Game.Instance.LevelManager.energyUsed, energyProgressController.starsToShow(), Game.Instance.HintsShown, wasCompleted: true);
 		Game.Instance.Player.updateStatisticWithInfo(endLevelInfo);
 		if (!infoByName.isCompleted() || endLevelInfo.starsCount > infoByName.StarsCount)
 		{

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using functional;
 using Line;
 using Newtonsoft.Json;
 using UnityEngine;

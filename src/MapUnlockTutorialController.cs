@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.ootii;
 
 public class MapUnlockTutorialController : MonoBehaviour {
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using CALRIVAN;
 using CALRIVAN.Fun;
-using TouchScript.Gestures;
 
 public class WorldDeactivator : MonoBehaviour
 {

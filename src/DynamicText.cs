@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// A label whose text is set from code.
+public class DynamicText : MonoBehaviour
+{
+	public void SetText(string text) { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnergyProgressController : MonoBehaviour
+{
+	public int starsToShow() { return 0; }
+}

@@ -1,0 +1,5 @@
+namespace InputHelp
+{
+	// Reads UnityEngine.Input.
+	public class InputHelper : InputHelperBase { }
+}

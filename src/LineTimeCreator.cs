@@ -1,0 +1,4 @@
+public class LineTimeCreator
+{
+	public void AddLineCreation(LineController line) { }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// A connection between two map nodes.
+public class MapConnectionBehaviour : MonoBehaviour
+{
+	public MapNodeController from;
+	public MapNodeController to;
+	public bool isPerfectConnection;
+}

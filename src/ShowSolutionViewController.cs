@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ShowSolutionViewController : MonoBehaviour
+{
+	public void EnableGlow() { }
+	public void SetButtonUnlockedForTutorial() { }
+}

@@ -1,0 +1,4 @@
+public class SoundPlayer
+{
+	public void PlaySound(string path, float volume) { }
+}

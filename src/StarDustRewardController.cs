@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StarDustRewardController : MonoBehaviour
+{
+	public void tryAddReward() { }
+}

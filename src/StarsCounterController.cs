@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Shows the player's star count.
+public class StarsCounterController : MonoBehaviour
+{
+}

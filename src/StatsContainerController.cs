@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StatsContainerController : MonoBehaviour
+{
+	public void setStats(int enemiesMissed, int linesCreated) { }
+}

@@ -1,0 +1,4 @@
+public class TimeHandler
+{
+	public void SetInTime(float timeScale, float duration) { }
+}

@@ -1,0 +1,6 @@
+public interface ITimeSpecific { }
+
+public class TimeManager
+{
+	public void RememberAction(ReversingTimeAction action) { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The title screen over the map.
+public class TitleScreenController : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Base of the tutorial controllers.
+public class TutorialControllerBase : MonoBehaviour
+{
+}

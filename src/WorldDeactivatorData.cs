@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WorldDeactivatorData : MonoBehaviour
+{
+	public float maxDeactivatedValue;
+	public float baseValue;
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity Standard Assets' BloomOptimized: holds values only (not the vendor's code).
+using UnityEngine;
+
+namespace UnityStandardAssets.ImageEffects
+{
+	public class BloomOptimized : MonoBehaviour
+	{
+		public float intensity = 0.75f, threshold = 0.25f;
+	}
+}
