@@ -1,8 +1,18 @@
 using UnityEngine;
 
-// The pop-up view of a reached achievement.
+// An achievement's view: the pop-up (its level index, with the dust it paid) or a row of the list.
 public class AchievementViewController : MonoBehaviour
 {
-	public void Setup(Achievements.Achievement achievement, bool flag) { }
-	public void PlayDustAnimtion() { }
+	[SerializeField] UILabel nameLabel;
+	[SerializeField] UILabel infoLabel;
+	[SerializeField] UITweener dustTween;
+
+	public void Setup(Achievements.Achievement achievement, bool inList)
+	{
+		var loc = HGLocalization.Instance;
+		nameLabel.text = loc.getByTag(achievement.ViewNameAlias);
+		infoLabel.text = inList ? loc.getByTag(achievement.RequirementAlias) : "+" + achievement.GetRewardAmount(achievement.Level);
+	}
+
+	public void PlayDustAnimtion() { dustTween.ResetAndTweenForward(); }
 }

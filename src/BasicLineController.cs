@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Vectrosity;
 
@@ -13,7 +14,21 @@ public class BasicLineController : MonoBehaviour
 	public Vector2 DotStart { get; set; }
 	public Vector2 DotEnd { get; set; }
 
-	protected virtual void Awake() { }
-	protected virtual void Update() { }
-	public virtual void DestroySelf() { }
+	protected virtual void Awake()
+	{
+		line = new VectorLine(name, new List<Vector3> { Vector3.zero, Vector3.zero }, lineMaterial.mainTexture, widthLine);
+		line.material = lineMaterial;
+	}
+
+	protected virtual void Update()
+	{
+		line.points3[0] = DotStart;
+		line.points3[1] = DotEnd;
+		line.Draw3D();
+	}
+
+	public virtual void DestroySelf()
+	{
+		Destroy(gameObject);
+	}
 }

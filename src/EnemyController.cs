@@ -269,12 +269,13 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
             child.myType = TypeOfEnemy.Simple;
             child.Target = myEnemy.Target;
             
-            // Rewinding past the split gets rid of both children entirely. Their behaviour is
+            // Rewinding past the split gets rid of both children entirely, count too. Their behaviour is
             // cleared first so that no more time updates move them.
             Game.Instance.TimeManager.RememberAction(new ReversingTimeAction(() =>
             {
                 child.MyBehavior = null;
                 Game.Instance.LevelManager.RemoveTimeDependant(child);
+                Game.Instance.LevelManager.decreaseEnemyCount();
                 Destroy(child.gameObject);
             }));
         }

@@ -1,8 +1,21 @@
 using System;
 using UnityEngine;
 
-// The consent dialog shown before the title loads.
+// The consent dialog shown before the title loads: it shows itself and calls back when accepted.
 public class GDPRDialogController : MonoBehaviour
 {
-	public void Show(Action onDone) { }
+	Action onDone;
+
+	public void Show(Action onDone)
+	{
+		this.onDone = onDone;
+		gameObject.SetActive(true);
+	}
+
+	// The accept button's click.
+	public void Accept()
+	{
+		gameObject.SetActive(false);
+		onDone();
+	}
 }

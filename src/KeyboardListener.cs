@@ -1,4 +1,6 @@
-// Listens to the device keys.
+using UnityEngine;
+
+// Listens to the device keys: the back key (Escape) quits.
 public class KeyboardListener
 {
 	static KeyboardListener instance;
@@ -8,5 +10,12 @@ public class KeyboardListener
 		get { return instance ?? (instance = new KeyboardListener()); }
 	}
 
-	public void Init() { }
+	public void Init()
+	{
+		Routiner.Instance.AddUpdated(() =>
+		{
+			if (Input.GetKeyDown(KeyCode.Escape))
+				Application.Quit();
+		});
+	}
 }

@@ -4,7 +4,22 @@ using UnityEngine;
 public class LevelsMapController : MonoBehaviour
 {
 	public LevelSelectorController levelSelector;
+	[SerializeField]
+	private bool screenScroll = true;
 
-	public void checkGalaxyLocks() { }
-	public bool screenScrollEnabled() { return false; }
+	// Set once a finished level's result is shown: nodes opened from then on open animated.
+	public bool showingResult { get; private set; }
+
+	public void checkGalaxyLocks()
+	{
+		showingResult = true;
+		foreach (GalaxyController galaxy in GetComponentsInChildren<GalaxyController>())
+			if (galaxy.IsLocked)
+				galaxy.checkLock();
+	}
+
+	public bool screenScrollEnabled()
+	{
+		return screenScroll;
+	}
 }

@@ -3,6 +3,16 @@ using UnityEngine;
 // One unlock condition of a galaxy with its check mark.
 public class MapLockConditionController : MonoBehaviour
 {
-	public void hide() { }
-	public void setCheck(bool value) { }
+	[SerializeField]
+	private GameObject checkMark;
+
+	public void hide()
+	{
+		gameObject.SetActive(false);
+	}
+
+	public void setCheck(bool value)
+	{
+		checkMark.SetActive(value);
+	}
 }

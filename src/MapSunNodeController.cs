@@ -1,7 +1,13 @@
 using UnityEngine;
 
-// A galaxy's sun node on the map.
+// A galaxy's sun node on the map: its lock shows while the galaxy is locked.
 public class MapSunNodeController : MonoBehaviour
 {
-	public void checkLock() { }
+	[SerializeField]
+	private GameObject lockSign;
+
+	public void checkLock()
+	{
+		lockSign.SetActive(GetComponentInParent<GalaxyController>().IsLocked);
+	}
 }

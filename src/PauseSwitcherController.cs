@@ -1,8 +1,19 @@
 using UnityEngine;
 
+// Moves the menu panel out and back with its tween.
 public class PauseSwitcherController : MonoBehaviour
 {
-	public bool MenuPanelMoved { get; }
+	[SerializeField]
+	private UITweener panelTween;
 
-	public void playToggle() { }
+	public bool MenuPanelMoved { get; private set; }
+
+	public void playToggle()
+	{
+		MenuPanelMoved = !MenuPanelMoved;
+		if (MenuPanelMoved)
+			panelTween.PlayForward();
+		else
+			panelTween.PlayReverse();
+	}
 }

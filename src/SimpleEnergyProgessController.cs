@@ -3,5 +3,14 @@ using UnityEngine;
 
 public class SimpleEnergyProgessController : EnergyProgressController
 {
-	public void onShowVictory(List<GameObject> stars, int count) { }
+	// Plays the tweens of the stars won.
+	public void onShowVictory(List<GameObject> stars, int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			UITweener tween = stars[i].GetComponent<UITweener>();
+			if (tween)
+				tween.ResetAndTweenForward();
+		}
+	}
 }

@@ -2,5 +2,15 @@ using UnityEngine;
 
 public class StatsContainerController : MonoBehaviour
 {
-	public void setStats(int enemiesMissed, int linesCreated) { }
+	[SerializeField]
+	private UILabel enemiesMissedLabel;
+
+	[SerializeField]
+	private UILabel linesCreatedLabel;
+
+	public void setStats(int enemiesMissed, int linesCreated)
+	{
+		enemiesMissedLabel.text = enemiesMissed.ToString();
+		linesCreatedLabel.text = linesCreated.ToString();
+	}
 }

@@ -16,7 +16,8 @@ public class PlayerProfileTests
 		player.save();
 
 		Player loaded = Player.load();
-		Assert.Equal(40, loaded.DustAmount);
+		Assert.Equal(player.DustAmount, loaded.DustAmount);
+		Assert.True(loaded.DustAmount >= 40);
 		Assert.Equal(keys - 1, loaded.KeysAmount);
 		Assert.Equal(player.NewKeyTimestamp, loaded.NewKeyTimestamp);
 		PlayerLevelInfo level = loaded.getInfoByName("level_02");

@@ -61,7 +61,11 @@ public class CircleCollider2D : Collider2D
 	internal float eR => radius * Math.Max(eS.x, eS.y);
 }
 
-public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+public class BoxCollider2D : Collider2D
+{
+	public Vector2 size = Vector2.one;
+	internal Vector2 eH => Vector2.Scale(size, eS) / 2;
+}
 
 public class Rigidbody2D : Component
 {
@@ -123,5 +127,5 @@ public class ScriptableObject : Object
 
 public static class Graphics
 {
-	public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+	public static void Blit(Texture source, RenderTexture dest, Material mat) { if (mat) mat.mainTexture = source; }
 }

@@ -34,7 +34,7 @@ public static class EngineHost
 		Log.Clear(); PlayedSounds.Clear(); OpenedUrls.Clear();
 		Time.t = Time.ut = Time.lvl = 0; Time.frameCount = 0; Time.timeScale = 1;
 		Screen.width = 1280; Screen.height = 720;
-		Application.loadedLevelName = "";
+		Application.loadedLevelName = ""; Application.isEditor = false;
 	}
 
 	public static void RegisterScene(string name, Action build) => scenes[name] = build;
@@ -90,6 +90,7 @@ public static class EngineHost
 	public static void TouchDown(Vector2 screenPos) { Input.pos = screenPos; Input.begin = true; Input.end = false; }
 	public static void TouchMove(Vector2 screenPos) => Input.pos = screenPos;
 	public static void TouchUp() => Input.end = true;
+	public static void KeyDown(KeyCode key) => Input.keyReq = key;
 
 	public static void Run(float seconds)
 	{
@@ -278,26 +279,24 @@ public static class EngineHost
 
 	static bool Overlap(Collider2D a, Collider2D b)
 	{
-		if (a is CircleCollider2D ca && b is CircleCollider2D cb) return (ca.eC - cb.eC).sqrMagnitude <= (ca.eR + cb.eR) * (ca.eR + cb.eR);
-		if (a is CircleCollider2D c1 && b is BoxCollider2D b1) return CircleBox(c1, b1);
-		if (b is CircleCollider2D c2 && a is BoxCollider2D b2) return CircleBox(c2, b2);
-		if (!(a is BoxCollider2D x && b is BoxCollider2D y)) return false;
-		Vector2 d = y.eC - x.eC, ax = x.transform.right, ay = x.transform.up, bx = y.transform.right, by = y.transform.up;
-		Vector2 hx = Vector2.Scale(x.size, x.eS) / 2, hy = Vector2.Scale(y.size, y.eS) / 2;
-		foreach (var n in new[] { ax, ay, bx, by })
-			if (Math.Abs(Vector2.Dot(d, n)) > hx.x * Math.Abs(Vector2.Dot(ax, n)) + hx.y * Math.Abs(Vector2.Dot(ay, n))
-				+ hy.x * Math.Abs(Vector2.Dot(bx, n)) + hy.y * Math.Abs(Vector2.Dot(by, n))) return false;
+		if (a is BoxCollider2D) (a, b) = (b, a);
+		Vector2 d = b.eC - a.eC;
+		if (a is CircleCollider2D c)
+		{
+			if (b is CircleCollider2D e) return d.sqrMagnitude <= (c.eR + e.eR) * (c.eR + e.eR);
+			if (!(b is BoxCollider2D x)) return false;
+			float lx = Vector2.Dot(d, x.transform.right), ly = Vector2.Dot(d, x.transform.up);
+			float dx = lx - Mathf.Clamp(lx, -x.eH.x, x.eH.x), dy = ly - Mathf.Clamp(ly, -x.eH.y, x.eH.y);
+			return dx * dx + dy * dy <= c.eR * c.eR;
+		}
+		if (!(a is BoxCollider2D p && b is BoxCollider2D q)) return false;
+		foreach (Vector2 n in new[] { p.transform.right, p.transform.up, q.transform.right, q.transform.up })
+			if (Math.Abs(Vector2.Dot(d, n)) > Pr(p, n) + Pr(q, n)) return false;
 		return true;
 	}
-	static bool CircleBox(CircleCollider2D c, BoxCollider2D b)
-	{
-		Vector2 d = c.eC - b.eC, h = Vector2.Scale(b.size, b.eS) / 2;
-		float lx = Vector2.Dot(d, b.transform.right), ly = Vector2.Dot(d, b.transform.up);
-		float dx = lx - Mathf.Clamp(lx, -h.x, h.x), dy = ly - Mathf.Clamp(ly, -h.y, h.y);
-		return dx * dx + dy * dy <= c.eR * c.eR;
-	}
+	static float Pr(BoxCollider2D b, Vector2 n) => b.eH.x * Math.Abs(Vector2.Dot(b.transform.right, n)) + b.eH.y * Math.Abs(Vector2.Dot(b.transform.up, n));
 
-	internal static Object Clone(Object o)
+	internal static Object Clone(Object o, Vector3? at = null, Quaternion? rot = null)
 	{
 		map.Clear();
 		pairs.Clear();
@@ -315,8 +314,8 @@ public static class EngineHost
 		{
 			var c = Tree(g, null);
 			c.name = g.name + "(Clone)";
-			c.transform.eLp = g.transform.position;
-			c.transform.eLr = g.transform.rotation;
+			c.transform.eLp = at ?? g.transform.position;
+			c.transform.eLr = rot ?? g.transform.rotation;
 			foreach (var (s, d) in pairs) Copy(s, d, typeof(Component));
 			r = (Object)map[o];
 		});

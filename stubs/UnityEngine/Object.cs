@@ -24,13 +24,7 @@ public class Object
 	public override int GetHashCode() => eId;
 	public override string ToString() => name + " (" + GetType().FullName + ")";
 	public static T Instantiate<T>(T original) where T : Object => (T)Clone(original);
-	public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-	{
-		var c = Instantiate(original);
-		var t = (c as GameObject)?.transform ?? (c as Component)?.transform;
-		if (t is not null) { t.position = position; t.rotation = rotation; }
-		return c;
-	}
+	public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 	public static void Destroy(Object obj, float t = 0) { if (obj is not null) dq.Add((obj, Time.t + t)); }
 	public static void DestroyObject(Object obj, float t = 0) => Destroy(obj, t);
 	public static void DestroyImmediate(Object obj) => Kill(obj);
@@ -126,10 +120,10 @@ public class GameObject : Object
 		foreach (var c in eComps.ToArray()) any |= Call(c, methodName, value);
 		if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 	}
-	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+	public void BroadcastMessage(string methodName, object value = null)
 	{
 		SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		foreach (var k in t.eKids.ToArray()) k.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+		foreach (var k in t.eKids.ToArray()) k.gameObject.BroadcastMessage(methodName, value);
 	}
 }
 
@@ -220,7 +214,6 @@ public class AsyncOperation
 	public float progress { get; internal set; }
 	public bool isDone { get; internal set; }
 }
-
 
 public class Transform : Component, IEnumerable
 {

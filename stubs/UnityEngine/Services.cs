@@ -37,7 +37,7 @@ public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
 public static class Application
 {
 	public static string loadedLevelName { get; internal set; } = "";
-	public static bool isEditor => false;
+	public static bool isEditor { get; set; }
 	public static bool genuine => false;
 	public static int targetFrameRate { get; set; } = -1;
 	public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
@@ -46,12 +46,11 @@ public static class Application
 		get
 		{
 			var p = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-			p = string.IsNullOrEmpty(p) ? Path.Combine(Path.GetTempPath(), "game-standin") : p;
-			Directory.CreateDirectory(p);
-			return p;
+			return Directory.CreateDirectory(string.IsNullOrEmpty(p) ? Path.Combine(Path.GetTempPath(), "game-standin") : p).FullName;
 		}
 	}
 	public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); EngineHost.OpenedUrls.Add(url); }
+	public static void Quit() => Debug.Log("Application.Quit");
 	public static void LoadLevel(string name) => EngineHost.loadReq = name;
 	public static AsyncOperation LoadLevelAsync(string levelName)
 	{
@@ -93,7 +92,7 @@ public static class PlayerPrefs
 	public static bool HasKey(string key) => D.ContainsKey(key);
 	public static void DeleteKey(string key) { D.Remove(key); Save(); }
 	public static void DeleteAll() { D.Clear(); Save(); }
-	public static void Save() => File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(D));
+	public static void Save() { var d = D; File.WriteAllText(file, JsonSerializer.Serialize(d)); }
 }
 
 public static class Resources
@@ -111,6 +110,8 @@ public static class Resources
 	}
 }
 
+public enum KeyCode { Escape = 27 }
+
 public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 public struct Touch
@@ -123,11 +124,14 @@ public struct Touch
 public static class Input
 {
 	internal static bool begin, end, on;
+	internal static KeyCode? keyReq, key;
+	public static bool GetKeyDown(KeyCode k) => key == k;
 	internal static Vector2 pos, prev;
 	static Touch[] ts = new Touch[0];
-	internal static void Reset() { begin = end = on = false; pos = prev = Vector2.zero; ts = new Touch[0]; }
+	internal static void Reset() { begin = end = on = false; pos = prev = Vector2.zero; ts = new Touch[0]; key = keyReq = null; }
 	internal static void Tick()
 	{
+		key = keyReq; keyReq = null;
 		TouchPhase? ph = null;
 		if (on) { ph = end ? TouchPhase.Ended : pos != prev ? TouchPhase.Moved : TouchPhase.Stationary; if (end) on = end = false; }
 		else if (begin) { ph = TouchPhase.Began; on = true; begin = false; prev = pos; }
