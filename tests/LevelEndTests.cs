@@ -7,75 +7,24 @@ using Line;
 using Newtonsoft.Json;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using static LevelMenu;
 
 // The end of a level (J10), solution hints (J13), their recording (J14) and playing all solutions (J15).
 public class LevelEndTests : IDisposable
 {
-	const BindingFlags F = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-	static LevelsInfo levels;
-	static GameOverController menu;
-
 	public LevelEndTests()
 	{
-		levels = ScriptableObject.CreateInstance<LevelsInfo>();
-		LevelScene.GameOver = Menu;
+		Levels = ScriptableObject.CreateInstance<LevelsInfo>();
+		LevelScene.GameOver = Build;
 	}
 	public void Dispose() { LevelScene.GameOver = null; }
 
 	static GameManager Manager => Game.Instance.getManager();
-	static T Get<T>(object o, string name)
-	{
-		for (var t = o.GetType(); ; t = t.BaseType)
-			if (t.GetField(name, F) is FieldInfo f) return (T)f.GetValue(o);
-	}
-
-	// The level's menu with every serialized part made, as the scene holds them.
-	static GameOverController Menu()
-	{
-		menu = (GameOverController)Part(typeof(GameOverController), "Menu", null);
-		var tutorial = Get<OnMultipleFailSolutionTutorial>(menu, "solutionTutorial");
-		var button = Get<ShowSolutionViewController>(tutorial, "solutionViewController");
-		EngineHost.Set(menu, "showSolutionButton", button.gameObject);
-		EngineHost.Set(tutorial, "solutionButton", button.gameObject);
-		Get<GameObject>(button, "glow").SetActive(false);
-		var hand = Get<TutorialHandController>(tutorial, "hand").gameObject;
-		hand.AddComponent<TweenScale>();
-		hand.SetActive(false);
-		var story = Get<UILabel>(menu, "storyLabel").gameObject;
-		story.AddComponent<TweenAlpha>().enabled = false;
-		story.AddComponent<TypewriterEffect>().enabled = false;
-		var rewards = Get<RewardsViewController>(menu, "rewardsViewController");
-		rewards.gameObject.AddComponent<UICenterOnChild>();
-		new GameObject("title").transform.SetParent(Get<UIGrid>(rewards, "grid").transform);
-		Get<UILabel>(menu, "energyNewRecordLabel").gameObject.SetActive(false);
-		return menu;
-	}
-	static object Part(Type t, string name, Transform parent)
-	{
-		if (t == typeof(LevelsInfo)) return levels;
-		if (t.IsGenericType)
-		{
-			var l = (IList)Activator.CreateInstance(t);
-			for (int i = 0; i < 3; i++) l.Add(Part(t.GetGenericArguments()[0], name + i, parent));
-			return l;
-		}
-		var g = new GameObject(name);
-		g.transform.SetParent(parent, false);
-		if (t == typeof(GameObject)) return g;
-		if (!typeof(UIWidget).IsAssignableFrom(t)) g.AddComponent<UIWidget>();
-		var c = g.AddComponent(t == typeof(UITweener) ? typeof(TweenAlpha) : t);
-		for (; t.Assembly == typeof(GameOverController).Assembly; t = t.BaseType)
-			foreach (var f in t.GetFields(F))
-				if (f.IsDefined(typeof(SerializeField)) && f.GetValue(c) == null && f.FieldType != typeof(string) && !f.FieldType.IsArray)
-					f.SetValue(c, Part(f.FieldType, f.Name, g.transform));
-		return c;
-	}
-
 	static LevelData Data(string scene, string solution = "")
 	{
 		var d = new LevelData { sceneName = scene, canBeSkipped = true, solution = solution };
 		d.stars.AddRange(new[] { 3, 2, 1 });
-		levels.levels.Add(d);
+		Levels.levels.Add(d);
 		return d;
 	}
 	// Planets 1 (0,2) and 2 (0,-2), a heart at (-4,0) and a swarm at the given points.
@@ -117,12 +66,12 @@ public class LevelEndTests : IDisposable
 		Load("Gate_sun");
 		Win();
 		var player = Game.Instance.Player;
-		Assert.Equal(MenuType.Victory, menu.GetCurrentMenyType());
-		Assert.True(Get<GameObject>(menu, "perfectSprite").activeSelf);
-		Assert.All(Get<List<GameObject>>(menu, "stars"), s => Assert.True(s.activeSelf));
-		Assert.True(Get<UILabel>(menu, "energyNewRecordLabel").gameObject.activeSelf);
+		Assert.Equal(MenuType.Victory, Menu.GetCurrentMenyType());
+		Assert.True(Get<GameObject>(Menu, "perfectSprite").activeSelf);
+		Assert.All(Get<List<GameObject>>(Menu, "stars"), s => Assert.True(s.activeSelf));
+		Assert.True(Get<UILabel>(Menu, "energyNewRecordLabel").gameObject.activeSelf);
 		Assert.Equal(new[] { 1, 1, 1 }, Credited());
-		var rewards = Get<RewardsViewController>(menu, "rewardsViewController");
+		var rewards = Get<RewardsViewController>(Menu, "rewardsViewController");
 		var grid = Get<UIGrid>(rewards, "grid");
 		Assert.Equal(5, grid.GetChildList().Count);
 		EngineHost.Run(1.5f);
@@ -137,7 +86,7 @@ public class LevelEndTests : IDisposable
 		EngineHost.Step();
 		Win();
 		Assert.Equal(new[] { 1, 1, 1 }, Credited());
-		Assert.Single(Get<UIGrid>(Get<RewardsViewController>(menu, "rewardsViewController"), "grid").GetChildList());
+		Assert.Single(Get<UIGrid>(Get<RewardsViewController>(Menu, "rewardsViewController"), "grid").GetChildList());
 	}
 
 	[Fact]
@@ -151,7 +100,7 @@ public class LevelEndTests : IDisposable
 		foreach (var (used, stars) in new[] { (1, 3), (2, 2), (3, 1), (4, 0) })
 		{
 			Game.Instance.LevelManager.energyUsed = used;
-			Assert.Equal(stars, menu.EnergyProgressController.starsToShow());
+			Assert.Equal(stars, Menu.EnergyProgressController.starsToShow());
 		}
 	}
 
@@ -171,9 +120,9 @@ public class LevelEndTests : IDisposable
 		Game.Instance.HintsShown = hints;
 		Load("Lost");
 		Assert.True(Ended());
-		Assert.Equal(MenuType.GameOver, menu.GetCurrentMenyType());
+		Assert.Equal(MenuType.GameOver, Menu.GetCurrentMenyType());
 		Assert.Contains(hints ? "\"nWith\":1" : "\"nNo\":1", JsonConvert.SerializeObject(Game.Instance.Player.getInfoByName("Lost")));
-		var tutorial = Get<OnMultipleFailSolutionTutorial>(menu, "solutionTutorial");
+		var tutorial = Get<OnMultipleFailSolutionTutorial>(Menu, "solutionTutorial");
 		Assert.Equal(shown != "", Get<GameObject>(Get<ShowSolutionViewController>(tutorial, "solutionViewController"), "glow").activeSelf);
 		Assert.Equal(shown == "hand", Get<TutorialHandController>(tutorial, "hand").gameObject.activeSelf);
 		Assert.Equal(shown == "hand" ? 0 : failed + 1, Game.Instance.failedInARow);
@@ -192,22 +141,22 @@ public class LevelEndTests : IDisposable
 		LevelScene.Drag(new Vector2(0, 2), new Vector2(0, -2));
 		EngineHost.Step(8);
 		Manager.pauseGame();
-		Assert.Equal(MenuType.Pause, menu.GetCurrentMenyType());
-		Assert.True(Get<GameObject>(menu, "pauseSprite").activeSelf);
-		menu.resumeGame();
-		Assert.False(menu.isDisplaying());
+		Assert.Equal(MenuType.Pause, Menu.GetCurrentMenyType());
+		Assert.True(Get<GameObject>(Menu, "pauseSprite").activeSelf);
+		Menu.resumeGame();
+		Assert.False(Menu.isDisplaying());
 		Assert.Equal(LevelState.Playing, Manager.getCurrentLevelState());
 		Manager.pauseGame();
-		menu.restartGame();
-		Assert.False(menu.isDisplaying());
+		Menu.restartGame();
+		Assert.False(Menu.isDisplaying());
 		Assert.True(EngineHost.RunUntil(() => Manager.getCurrentLevelState() == LevelState.Playing, 10));
 		Assert.Equal(0, Game.Instance.LevelManager.energyUsed);
 		var old = Manager;
-		menu.restartWithHints();
+		Menu.restartWithHints();
 		EngineHost.Step();
 		Assert.True(Game.Instance.HintsShown);
 		Assert.NotEqual(old, Manager);
-		menu.goToNextLevel();
+		Menu.goToNextLevel();
 		EngineHost.Run(1);
 		Assert.Equal("TitleScreen", Application.loadedLevelName);
 		Assert.False(Game.Instance.HintsShown);
@@ -228,16 +177,16 @@ public class LevelEndTests : IDisposable
 		EngineHost.Run(1.2f);
 		Assert.True(Game.Instance.storyShown);
 		Assert.Equal(1, shine.tweenFactor);
-		Assert.False(Get<GameObject>(menu, "victoryButtons").activeSelf);
-		menu.hideStory();
-		Assert.Equal("Break the links to let them through.", Get<UILabel>(menu, "storyLabel").text);
-		Assert.False(Get<GameObject>(menu, "victoryButtons").activeSelf);
-		menu.hideStory();
-		Assert.True(Get<GameObject>(menu, "victoryButtons").activeSelf);
-		Assert.True(menu.fireworksObject.activeSelf);
+		Assert.False(Get<GameObject>(Menu, "victoryButtons").activeSelf);
+		Menu.hideStory();
+		Assert.Equal("Break the links to let them through.", Get<UILabel>(Menu, "storyLabel").text);
+		Assert.False(Get<GameObject>(Menu, "victoryButtons").activeSelf);
+		Menu.hideStory();
+		Assert.True(Get<GameObject>(Menu, "victoryButtons").activeSelf);
+		Assert.True(Menu.fireworksObject.activeSelf);
 		EngineHost.Run(1.5f);
 		Assert.Equal(0, shine.tweenFactor);
-		menu.goToTitle();
+		Menu.goToTitle();
 		Assert.False(Game.Instance.storyShown);
 	}
 
@@ -299,7 +248,7 @@ public class LevelEndTests : IDisposable
 			return w.gameObject;
 		});
 		var h = new GameObject("hints").AddComponent<HintPlayer>();
-		foreach (var (f, v) in new (string, object)[] { ("linePrefab", line), ("levelData", levels), ("readyToDrawColor", Color.green),
+		foreach (var (f, v) in new (string, object)[] { ("linePrefab", line), ("levelData", Levels), ("readyToDrawColor", Color.green),
 			("alphaCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1))), ("dustBgMaterial", new Material()), ("solutionInProgress", new GameObject("inProgress")) })
 			EngineHost.Set(h, f, v);
 	}
@@ -366,13 +315,13 @@ public class LevelEndTests : IDisposable
 		var player = EngineHost.RegisterPrefab("SolutionPlayer", () =>
 		{
 			var g = new GameObject("SolutionPlayer");
-			EngineHost.Set(g.AddComponent<SolutionPlayer>(), "data", levels);
+			EngineHost.Set(g.AddComponent<SolutionPlayer>(), "data", Levels);
 			return g;
 		});
 		EngineHost.RegisterScene("Testing", () =>
 		{
 			var t = new GameObject("testing").AddComponent<TestingAllScenesSolutions>();
-			foreach (var (f, v) in new (string, object)[] { ("titleScreen", "TitleScreen"), ("data", levels), ("solutionPlayerPrefab", player) })
+			foreach (var (f, v) in new (string, object)[] { ("titleScreen", "TitleScreen"), ("data", Levels), ("solutionPlayerPrefab", player) })
 				EngineHost.Set(t, f, v);
 		});
 		Load("Testing");

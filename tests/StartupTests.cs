@@ -3,31 +3,15 @@ using System.Collections.Generic;
 using System.Reflection;
 using AppodealAds.Unity.Api;
 using UnityEngine;
+using static PreloaderScene;
 
 public class StartupTests
 {
-	static GameObject loading, dialog, accept;
-	static UILabel label;
-
 	// The "Preloader" scene, loaded and started: Start stops at BJManager.BJt().
 	static PreloaderController Preloader()
 	{
 		EngineHost.RegisterScene("TitleScreen", () => { });
-		EngineHost.RegisterScene("Preloader", () =>
-		{
-			label = new GameObject("Headphones").AddComponent<UILabel>();
-			dialog = new GameObject("GDPR");
-			dialog.SetActive(false);
-			var gdpr = dialog.AddComponent<GDPRDialogController>();
-			accept = new GameObject("Accept");
-			accept.transform.SetParent(dialog.transform);
-			accept.AddComponent<UIButton>().onClick.Add(new EventDelegate(gdpr, "Accept"));
-			new GameObject("Appodeal").AddComponent<AppodealController>();
-			var p = new GameObject("Preloader").AddComponent<PreloaderController>();
-			EngineHost.Set(p, "loading", loading = new GameObject("Loading"));
-			EngineHost.Set(p, "headphonesLabel", label.gameObject.AddComponent<DynamicText>());
-			EngineHost.Set(p, "_gdprDialogController", gdpr);
-		});
+		PreloaderScene.Register();
 		EngineHost.LoadScene("Preloader");
 		EngineHost.Step();
 		return UnityEngine.Object.FindObjectOfType<PreloaderController>();
@@ -40,9 +24,9 @@ public class StartupTests
 		Appodeal.Calls.Clear();
 		Preloader();
 		EngineHost.Run(2);
-		Assert.Equal("b_tag", label.text);
-		Assert.False(dialog.activeSelf);
-		Assert.True(loading.activeSelf);
+		Assert.Equal("b_tag", Label.text);
+		Assert.False(Dialog.activeSelf);
+		Assert.True(Loading.activeSelf);
 		Assert.Equal("Preloader", Application.loadedLevelName);
 		Assert.Empty(Appodeal.Calls);
 	}
@@ -57,18 +41,18 @@ public class StartupTests
 		AchievementsUIManager.Instance.Init();
 		KeysUIManager.Instance.Init();
 		KeyboardListener.Instance.Init();
-		dialog.GetComponent<GDPRDialogController>().Show((Action)Delegate.CreateDelegate(typeof(Action), p, "DoLoad"));
+		Dialog.GetComponent<GDPRDialogController>().Show((Action)Delegate.CreateDelegate(typeof(Action), p, "DoLoad"));
 		EngineHost.Run(1);
-		Assert.True(dialog.activeSelf);
+		Assert.True(Dialog.activeSelf);
 		Assert.Empty(Appodeal.Calls);
 
-		accept.SendMessage("OnClick");
-		Assert.False(dialog.activeSelf);
+		Accept.SendMessage("OnClick");
+		Assert.False(Dialog.activeSelf);
 		Assert.Contains("setUserId " + HG.Game.Instance.Player.installID, Appodeal.Calls);
 		EngineHost.Run(0.72f);
-		Assert.True(loading.activeSelf);
+		Assert.True(Loading.activeSelf);
 		EngineHost.Run(0.06f);
-		Assert.False(loading.activeSelf);
+		Assert.False(Loading.activeSelf);
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "TitleScreen", 1));
 		Assert.True(HG.Game.Instance.AppodealController != null);
 
