@@ -5,10 +5,8 @@ namespace DG.Tweening
 {
 	public class DOTweenAnimation : MonoBehaviour
 	{
-		public bool isPlaying, isBackwards;
+		public bool isPlaying;
 
-		public void DOPlay() { isPlaying = true; isBackwards = false; }
-		public void DOPlayBackwards() { isPlaying = true; isBackwards = true; }
-		public void DORestart() { DOPlay(); }
+		public void DOPlay() { isPlaying = true; }
 	}
 }

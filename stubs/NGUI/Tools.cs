@@ -41,18 +41,14 @@ public static class NGUIMath
 
 public class EventDelegate
 {
-	public delegate void Callback();
 	public MonoBehaviour target;
 	public string methodName;
-	Callback call;
 
-	public EventDelegate(Callback call) { this.call = call; }
 	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
 	public void Execute()
 	{
-		if (call != null) call();
-		else if (target) target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, null);
+		if (target) target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, null);
 	}
 
 	public static void Execute(List<EventDelegate> list) { if (list != null) foreach (var d in list.ToArray()) d.Execute(); }

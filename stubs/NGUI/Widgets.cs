@@ -32,11 +32,10 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget { public string spriteName; }
 
-public class UI2DSprite : UIWidget { public Sprite sprite2D; }
+public class UI2DSprite : UIWidget { }
 
 public class UIButton : MonoBehaviour
 {
-	public bool isEnabled = true;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
+	void OnClick() { EventDelegate.Execute(onClick); }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine;
 public class Camera : Behaviour
 {
 	public float orthographicSize = 5;
-	public bool orthographic = true;
 	public Rect rect = new Rect(0, 0, 1, 1);
 	public static Camera main => EngineHost.live.Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
 		.SelectMany(g => g.eComps).OfType<Camera>().FirstOrDefault(c => c.enabled);
@@ -50,7 +49,6 @@ public class BoxCollider : Collider { }
 public class Collider2D : Behaviour
 {
 	public Vector2 offset;
-	public bool isTrigger;
 	internal Vector2 eC => transform.TransformPoint(offset);
 	internal Vector2 eS { get { var s = transform.lossyScale; return new(Math.Abs(s.x), Math.Abs(s.y)); } }
 }
@@ -67,20 +65,11 @@ public class BoxCollider2D : Collider2D
 	internal Vector2 eH => Vector2.Scale(size, eS) / 2;
 }
 
-public class Rigidbody2D : Component
-{
-	public Vector2 velocity;
-}
-
 public class AudioSource : Behaviour
 {
 	public AudioClip clip;
 	public float volume = 1;
-	public bool loop;
-	public bool isPlaying { get; private set; }
-	public void Play() { isPlaying = true; EngineHost.PlayedSounds.Add(clip?.name); }
 	public void PlayOneShot(AudioClip clip, float volumeScale = 1) => EngineHost.PlayedSounds.Add(clip?.name);
-	public void Stop() => isPlaying = false;
 }
 
 
@@ -99,8 +88,7 @@ public class Material : Object
 	public float GetFloat(string name) => fs.TryGetValue(name, out var v) ? v : 0;
 }
 
-public class Texture : Object { public int width, height; }
-public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+public class Texture : Object { }
 public class RenderTexture : Texture { }
 public class Sprite : Object { }
 public class Font : Object { }

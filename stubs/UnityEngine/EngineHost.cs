@@ -173,7 +173,7 @@ public static class EngineHost
 	{
 		foreach (var c in g.eComps.ToArray())
 			if (on) Wake(c);
-			else { Sleep(c); if (c is MonoBehaviour m) m.StopAllCoroutines(); }
+			else { Sleep(c); foreach (var co in cos) if (ReferenceEquals(co.o, c) && co.n == null) co.done = true; }
 		foreach (var k in g.transform.eKids.ToArray()) if (k.gameObject.eAct) Propagate(k.gameObject, on);
 	}
 	internal static void Wake(Component c)

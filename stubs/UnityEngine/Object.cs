@@ -112,18 +112,12 @@ public class GameObject : Object
 		return default;
 	}
 	public static GameObject Find(string name) => live.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-	public static GameObject FindWithTag(string tag) => live.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 	public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 	{
 		if (!activeInHierarchy) return;
 		bool any = false;
 		foreach (var c in eComps.ToArray()) any |= Call(c, methodName, value);
 		if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-	}
-	public void BroadcastMessage(string methodName, object value = null)
-	{
-		SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		foreach (var k in t.eKids.ToArray()) k.gameObject.BroadcastMessage(methodName, value);
 	}
 }
 
@@ -170,31 +164,23 @@ public class MonoBehaviour : Behaviour
 	}
 	Coroutine eRun(IEnumerator e, string n)
 	{
-		var c = new Coroutine { o = this, root = e, n = n };
+		var c = new Coroutine { o = this, n = n };
 		c.s.Push(e);
 		cos.Add(c);
 		Advance(c);
 		return c;
 	}
-	public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-	public void StopCoroutine(IEnumerator routine) => eStop(c => c.root == routine);
-	public void StopAllCoroutines() => eStop(c => c.n == null);
-	void eStop(Func<Coroutine, bool> p) { foreach (var c in cos) if (ReferenceEquals(c.o, this) && p(c)) c.done = true; }
-	public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
-	public void InvokeRepeating(string methodName, float time, float repeatRate) => eRun(eInv(methodName, time, repeatRate), methodName);
-	IEnumerator eInv(string n, float t, float r)
+	public void Invoke(string methodName, float time) => eRun(eInv(methodName, time), methodName);
+	IEnumerator eInv(string n, float t)
 	{
 		yield return new WaitForSeconds(t);
-		while (true) { Call(this, n); if (r <= 0) yield break; yield return new WaitForSeconds(r); }
+		Call(this, n);
 	}
-	public void CancelInvoke(string methodName = null) => eStop(c => c.n != null && (methodName == null || c.n == methodName));
-	public bool IsInvoking(string methodName = null) => cos.Any(c => ReferenceEquals(c.o, this) && !c.done && c.n != null && (methodName == null || c.n == methodName));
 }
 
 public sealed class Coroutine
 {
 	internal MonoBehaviour o;
-	internal IEnumerator root;
 	internal Stack<IEnumerator> s = new();
 	internal object w;
 	internal string n;
@@ -225,15 +211,13 @@ public class Transform : Component, IEnumerable
 	public Vector3 localPosition { get => eLp; set => eLp = value; }
 	public Quaternion localRotation { get => eLr; set => eLr = value; }
 	public Vector3 localScale { get => eLs; set => eLs = value; }
-	public Vector3 localEulerAngles { get => eLr.eulerAngles; set => eLr = Quaternion.Euler(value); }
 	public Vector3 position { get => eP is null ? eLp : eP.TransformPoint(eLp); set => eLp = eP is null ? value : eP.InverseTransformPoint(value); }
 	public Quaternion rotation { get => eP is null ? eLr : eP.rotation * eLr; set => eLr = eP is null ? value : Quaternion.Inverse(eP.rotation) * value; }
 	public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 	public Vector3 lossyScale => eP is null ? eLs : Vector3.Scale(eP.lossyScale, eLs);
+	public Transform parent { get => eP; set => SetParent(value); }
 	public Vector3 up => rotation * Vector3.up;
 	public Vector3 right => rotation * Vector3.right;
-	public Vector3 forward => rotation * Vector3.forward;
-	public Transform parent { get => eP; set => SetParent(value); }
 	public Transform root => eP is null ? this : eP.root;
 	public int childCount => eKids.Count;
 	public Transform GetChild(int index) => eKids[index];

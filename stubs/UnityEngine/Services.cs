@@ -14,10 +14,8 @@ public static class Time
 	public static float unscaledDeltaTime => 0.02f;
 	public static float deltaTime => 0.02f * timeScale;
 	public static float time => (float)t;
-	public static float unscaledTime => (float)ut;
-	public static float realtimeSinceStartup => (float)ut;
 	public static float timeSinceLevelLoad => (float)(t - lvl);
-	public static int frameCount { get; internal set; }
+	internal static int frameCount;
 }
 
 public static class Debug
@@ -32,15 +30,12 @@ public static class Debug
 	public static void LogError(object message) => W("Error: ", message);
 }
 
-public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
-
 public static class Application
 {
 	public static string loadedLevelName { get; internal set; } = "";
 	public static bool isEditor { get; set; }
 	public static bool genuine => false;
 	public static int targetFrameRate { get; set; } = -1;
-	public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 	public static string persistentDataPath
 	{
 		get
@@ -90,7 +85,6 @@ public static class PlayerPrefs
 	public static void SetFloat(string key, float value) => S(key, value.ToString("R", I));
 	public static void SetString(string key, string value) => S(key, value);
 	public static bool HasKey(string key) => D.ContainsKey(key);
-	public static void DeleteKey(string key) { D.Remove(key); Save(); }
 	public static void DeleteAll() { D.Clear(); Save(); }
 	public static void Save() { var d = D; File.WriteAllText(file, JsonSerializer.Serialize(d)); }
 }
@@ -117,7 +111,7 @@ public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 public struct Touch
 {
 	public int fingerId;
-	public Vector2 position, deltaPosition;
+	public Vector2 position;
 	public TouchPhase phase;
 }
 
@@ -136,15 +130,10 @@ public static class Input
 		if (on) { ph = end ? TouchPhase.Ended : pos != prev ? TouchPhase.Moved : TouchPhase.Stationary; if (end) on = end = false; }
 		else if (begin) { ph = TouchPhase.Began; on = true; begin = false; prev = pos; }
 		else end = false;
-		ts = ph is TouchPhase p ? new[] { new Touch { phase = p, position = pos, deltaPosition = pos - prev } } : new Touch[0];
+		ts = ph is TouchPhase p ? new[] { new Touch { phase = p, position = pos } } : new Touch[0];
 		prev = pos;
 	}
-	public static int touchCount => ts.Length;
 	public static Touch[] touches => ts;
-	public static Touch GetTouch(int index) => ts[index];
-	public static Vector3 mousePosition => pos;
 	static bool Ph(int b, Func<TouchPhase, bool> f) => b == 0 && ts.Length > 0 && f(ts[0].phase);
 	public static bool GetMouseButtonDown(int button) => Ph(button, p => p == TouchPhase.Began);
-	public static bool GetMouseButton(int button) => Ph(button, p => p != TouchPhase.Ended);
-	public static bool GetMouseButtonUp(int button) => Ph(button, p => p == TouchPhase.Ended);
 }

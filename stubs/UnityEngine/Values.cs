@@ -10,11 +10,8 @@ public struct Color
 	public Color(float r, float g, float b) : this(r, g, b, 1) { }
 	public static Color white => new(1, 1, 1);
 	public static Color black => new(0, 0, 0);
-	public static Color clear => new(0, 0, 0, 0);
 	public static Color red => new(1, 0, 0);
 	public static Color green => new(0, 1, 0);
-	public static Color yellow => new(1, 0.92156863f, 0.015686275f);
-	public static Color gray => new(0.5f, 0.5f, 0.5f);
 	public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
 	public static Color operator +(Color x, Color y) => new(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
 	public static Color operator -(Color x, Color y) => new(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
@@ -22,24 +19,10 @@ public struct Color
 	public static Color operator *(Color x, float d) => new(x.r * d, x.g * d, x.b * d, x.a * d);
 }
 
-public struct Color32
-{
-	public byte r, g, b, a;
-	public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	static byte B(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255);
-	public static implicit operator Color32(Color c) => new(B(c.r), B(c.g), B(c.b), B(c.a));
-	public static implicit operator Color(Color32 c) => new(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-}
-
 public struct Rect
 {
 	public float x, y, width, height;
 	public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-	public float xMin => x;
-	public float yMin => y;
-	public float xMax => x + width;
-	public float yMax => y + height;
-	public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 	public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
 	public static bool operator !=(Rect a, Rect b) => !(a == b);
 	public override bool Equals(object o) => o is Rect r && this == r;
@@ -51,9 +34,6 @@ public struct Bounds
 	public Vector3 center, extents;
 	public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
 	public Vector3 size { get => extents * 2; set => extents = value / 2; }
-	public Vector3 min => center - extents;
-	public Vector3 max => center + extents;
-	public bool Contains(Vector3 p) => Math.Abs(p.x - center.x) <= extents.x && Math.Abs(p.y - center.y) <= extents.y && Math.Abs(p.z - center.z) <= extents.z;
 }
 
 public struct Keyframe
@@ -78,12 +58,11 @@ public class AnimationCurve
 		return Mathf.Lerp(k[i].value, k[i + 1].value, (t - k[i].time) / (k[i + 1].time - k[i].time));
 	}
 	public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new(new Keyframe(t0, v0), new Keyframe(t1, v1));
-	public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => Linear(t0, v0, t1, v1);
 }
 
 public static class Mathf
 {
-	public const float PI = (float)Math.PI, Deg2Rad = PI / 180, Rad2Deg = 57.29578f, Infinity = float.PositiveInfinity, Epsilon = float.Epsilon;
+	public const float PI = (float)Math.PI, Deg2Rad = PI / 180, Rad2Deg = 57.29578f;
 	public static float Abs(float f) => Math.Abs(f);
 	public static int Abs(int i) => Math.Abs(i);
 	public static float Min(float a, float b) => a < b ? a : b;
@@ -91,37 +70,20 @@ public static class Mathf
 	public static float Max(float a, float b) => a > b ? a : b;
 	public static int Max(int a, int b) => a > b ? a : b;
 	public static float Sin(float f) => (float)Math.Sin(f);
-	public static float Cos(float f) => (float)Math.Cos(f);
 	public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-	public static float Sqrt(float f) => (float)Math.Sqrt(f);
 	public static float Floor(float f) => (float)Math.Floor(f);
-	public static float Ceil(float f) => (float)Math.Ceiling(f);
-	public static float Round(float f) => (float)Math.Round(f);
-	public static int FloorToInt(float f) => (int)Math.Floor(f);
 	public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-	public static int RoundToInt(float f) => (int)Math.Round(f);
 	public static float Sign(float f) => f >= 0 ? 1 : -1;
 	public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 	public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 	public static float Clamp01(float v) => Clamp(v, 0, 1);
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-	public static float LerpAngle(float a, float b, float t)
-	{
-		float d = Repeat(b - a, 360);
-		return a + (d > 180 ? d - 360 : d) * Clamp01(t);
-	}
 	public static float MoveTowards(float a, float b, float d) => Math.Abs(b - a) <= d ? b : a + Sign(b - a) * d;
-	public static float SmoothStep(float a, float b, float t) { t = Clamp01(t); t = -2 * t * t * t + 3 * t * t; return b * t + a * (1 - t); }
-	public static float Repeat(float t, float l) => Clamp(t - Floor(t / l) * l, 0, l);
-	public static float PingPong(float t, float l) => l - Abs(Repeat(t, l * 2) - l);
-	public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
 }
 
 public static class Random
 {
 	static System.Random r = new System.Random();
-	public static void InitState(int seed) { r = new System.Random(seed); }
 	public static float value => (float)r.NextDouble();
 	public static int Range(int min, int max) => min < max ? r.Next(min, max) : min;
-	public static float Range(float min, float max) => min + (max - min) * value;
 }
