@@ -371,9 +371,11 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
         public void DestroySelf()
         {
             // Children are not counted up when they are created, and RecreateSelf skips IsChild.
-            // The carrier counts twice on their behalf, and each child counts down once here.
+            // The carrier counts twice on their behalf, and each child counts down once here; a
+            // rewind past this counts it back.
             myEnemy.createExplosion(isTwoHealth: true);
             HG.Game.Instance.LevelManager.decreaseEnemyCount();
+            HG.Game.Instance.TimeManager.RememberAction(new ReversingTimeAction(HG.Game.Instance.LevelManager.increaseEnemyCount));
         }
 
         public void IncreaseCounters()

@@ -19,6 +19,10 @@ public abstract class GameplaySavingManager : MonoBehaviour {
         chainsInfo.Add(info);
     }
     
+    public void RemoveChainInfo(ChainCreationInfo info) {
+        chainsInfo.Remove(info);
+    }
+    
     public abstract void SaveGameplay();
     
     /// <summary>

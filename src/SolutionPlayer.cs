@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 // Plays the level's stored solution: a finger for each link of each chain, put down so that the
-// link is placed at the chain's creation time, through an InputHelperSubstitute the level reads.
+// chain's first link is placed at its creation time, through an InputHelperSubstitute the level reads.
 public class SolutionPlayer : MonoBehaviour
 {
 	// Down on the first planet, on the second from its third frame, up at its sixth.
@@ -29,6 +29,7 @@ public class SolutionPlayer : MonoBehaviour
 
 	private InputHelperSubstitute input = new InputHelperSubstitute();
 	private List<ChainCreationInfo> chains;
+	private List<Finger> fingers = new List<Finger>();
 	private Dictionary<int, WorldController> worlds = new Dictionary<int, WorldController>();
 
 	private void Start()
@@ -45,16 +46,19 @@ public class SolutionPlayer : MonoBehaviour
 
 	private void Update()
 	{
-		foreach (Finger finger in input.touches)
+		foreach (Finger finger in fingers)
 			finger.frame++;
-		input.touches.RemoveAll(t => ((Finger)t).frame > 6);
+		fingers.RemoveAll(f => f.frame > 6);
 		float soon = HG.Game.Instance.LevelManager.LevelTime + framesToPlace * Time.deltaTime;
 		foreach (ChainCreationInfo chain in chains.FindAll(c => c.creationTime <= soon))
 		{
+			// The links of a chain are drawn one after another, each once the one before is placed,
+			// so that two links being drawn never touch at their shared planet.
 			for (int i = 0; i < chain.worldsIds.Count - 1; i++)
-				input.touches.Add(new Finger { from = ScreenPosition(chain.worldsIds[i]), to = ScreenPosition(chain.worldsIds[i + 1]) });
+				fingers.Add(new Finger { from = ScreenPosition(chain.worldsIds[i]), to = ScreenPosition(chain.worldsIds[i + 1]), frame = -i * (framesToPlace + 1) });
 			chains.Remove(chain);
 		}
+		input.touches = fingers.FindAll(f => f.frame >= 0).ConvertAll(f => (ITouch)f);
 	}
 
 	private Vector2 ScreenPosition(int worldId)

@@ -303,6 +303,49 @@ public class LevelEndTests : IDisposable
 		Assert.Equal(2, Hint().SecondWorld.WorldIdOnLevel);
 	}
 
+	// A link of an abandoned attempt (placed, then broken by a crossing one) is not recorded after a restart.
+	[Fact]
+	public void Recording_KeepsOnlyTheChainsOfTheRunThatWon()
+	{
+		TestHost.Fresh();
+		Data("Retried");
+		LineCreationInfoHolder holder = null;
+		Register("Retried", () =>
+		{
+			LevelScene.Planet(new Vector2(-1, 1), 3);
+			LevelScene.Planet(new Vector2(1, -1), 4);
+			EngineHost.Set(holder = new GameObject("rec").AddComponent<LineCreationInfoHolder>(), "saveSolution", true);
+		}, right);
+		Load("Retried");
+		EngineHost.Step(2);
+		LevelScene.Drag(new Vector2(0, 2), new Vector2(0, -2));
+		EngineHost.Step(6);
+		LevelScene.Drag(new Vector2(-1, 1), new Vector2(1, -1));
+		EngineHost.Step(6);
+		Assert.Equal(new[] { 3, 4 }, Assert.Single(Game.Instance.LevelManager.LineChains).MyInfo.worldsIds);
+		Manager.restartLevel();
+		Assert.True(EngineHost.RunUntil(() => Manager.getCurrentLevelState() == LevelState.Playing, 10));
+		Win();
+		Assert.Equal(new[] { 1, 2 }, Assert.Single(JsonConvert.DeserializeObject<List<ChainCreationInfo>>(holder.SerializedSolution)).worldsIds);
+	}
+
+	// A solution chain through three planets: without both its links the swarm kills the heart.
+	[Fact]
+	public void SolutionPlayer_DrawsTheLinksOfAThreePlanetChainAndWins()
+	{
+		TestHost.Fresh();
+		Data("Chain", "[{\"creationTime\":0.5,\"destructionTime\":9,\"worldsIds\":[1,2,3]}]");
+		Register("Chain", () =>
+		{
+			LevelScene.Planet(new Vector2(-4, -2), 3);
+			EngineHost.Set(new GameObject("SolutionPlayer").AddComponent<SolutionPlayer>(), "data", Levels);
+		}, right[0], right[1], new Vector2(-2, -4), new Vector2(-2.2f, -4.3f), new Vector2(-1.8f, -4.3f), new Vector2(-2, -4.6f));
+		Load("Chain");
+		Assert.True(Ended());
+		Assert.Equal(MenuType.Victory, Menu.GetCurrentMenyType());
+		Assert.Equal(2, Game.Instance.LevelManager.energyUsed);
+	}
+
 	[Fact]
 	public void TestingAllScenes_PlaysTheLevelWithASolutionAndLogsGroupedResults()
 	{

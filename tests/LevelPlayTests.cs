@@ -196,6 +196,24 @@ public class LevelPlayTests
 		Assert.Equal(0, Level.energyUsed);
 	}
 
+	// Children that die on the heart while still flying out are counted back by a restart: the level is won only when no enemy is left.
+	[Fact]
+	public void J8_ARestartAfterAFlyOutDeathCountsTheChildrenBack()
+	{
+		TestHost.Fresh();
+		bool won = false, enemyLeft = false;
+		Load(new[] { new Vector2(-5.4f, 2), new Vector2(-5.4f, -2) }, new Vector2(-6, 0), () => LevelScene.Swarm(heart, new[] { new Vector2(-3, 0), new Vector2(10, 0) }, true));
+		Manager.OnWinning += () => { won = true; enemyLeft = swarm.Enemies.Any(e => e.gameObject.activeSelf); };
+		Link(worlds[0].getPosition(), worlds[1].getPosition());
+		Assert.True(EngineHost.RunUntil(() => heart.Health == 3, 8));
+		Assert.Equal(1, Level.getEnemiesCount());
+		Manager.restartLevel();
+		Assert.True(EngineHost.RunUntil(() => Manager.getCurrentLevelState() == LevelState.Playing, 10));
+		Assert.Equal(3, Level.getEnemiesCount());
+		Assert.True(EngineHost.RunUntil(() => won, 40));
+		Assert.False(enemyLeft);
+	}
+
 	[Fact]
 	public void HitsOnTheHeartLoseTheLevelAndRewindingHealsThem()
 	{
