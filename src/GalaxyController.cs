@@ -50,8 +50,8 @@ public class GalaxyController : MonoBehaviour
 	{
 		if (unshownGameResult != null && level.scene == unshownGameResult.levelName)
 		{
-			Game.Instance.Player.updateLevelInfo(unshownGameResult.Clone());
 			Game.Instance.Player.UnshownLevelInfo = null;
+			Game.Instance.Player.updateLevelInfo(unshownGameResult.Clone());
 			mapController.checkGalaxyLocks();
 			moveSelectorToNextLevel(level);
 			return true;

@@ -61,6 +61,7 @@ public class MapNodeController : MonoBehaviour
 		if (now && !active)
 		{
 			active = true;
+			setupTypes();
 			OnBecameActive(!GetComponentInParent<LevelsMapController>().showingResult);
 		}
 		setStateAll(active ? StarState.Empty : StarState.Inactive);

@@ -90,6 +90,27 @@ public class LevelEndTests : IDisposable
 	}
 
 	[Fact]
+	public void Statistics_EachFinishedLevelAppendsItsFiguresAsALineOfJson()
+	{
+		TestHost.Fresh();
+		string file = System.IO.Path.Combine(Application.persistentDataPath, "LinkerStatistic", "levels.txt");
+		System.IO.File.Delete(file);
+		EngineHost.RegisterScene("TitleScreen", () => { });
+		foreach (var scene in new[] { "First", "Second" })
+		{
+			Data(scene);
+			Register(scene, null, right);
+			Load(scene);
+			Win();
+			Menu.goToTitle();
+			EngineHost.Run(1);
+		}
+		var lines = System.IO.File.ReadAllLines(file);
+		Assert.Equal(new[] { "First", "Second" }, Array.ConvertAll(lines, l => (string)Newtonsoft.Json.Linq.JObject.Parse(l)["levelName"]));
+		Assert.All(lines, l => Assert.Contains("\"stars\":3,\"win\":true", l));
+	}
+
+	[Fact]
 	public void Stars_CountTheThresholdsTheEnergyStaysWithin()
 	{
 		TestHost.Fresh();

@@ -50,6 +50,23 @@ public class MapTests
 		Assert.Equal(("galaxy_2", "level_2"), (HG.Game.Instance.CurrentMapLevelInfo.galaxyName, HG.Game.Instance.CurrentMapLevelInfo.sceneName));
 	}
 
+	[Fact]
+	public void AShownResultIsNotShownAgainAfterARestart()
+	{
+		TestHost.Fresh();
+		Register(9);
+		P.UnshownLevelInfo = new EndLevelInfo("level_0", "galaxy_1", 5, 3, false, true);
+		P.save();
+		EngineHost.LoadScene("TitleScreen");
+		EngineHost.Step();
+		TestHost.Fresh(false);
+		Register(9);
+		EngineHost.LoadScene("TitleScreen");
+		EngineHost.Step();
+		Assert.Null(P.UnshownLevelInfo);
+		Assert.NotSame(Galaxies[0].transform, Selector.transform.parent);
+	}
+
 	[Theory]
 	[InlineData(true, false)]
 	[InlineData(false, true)]

@@ -69,4 +69,16 @@ public class PlayerTests
 			"withOUTSolution:tries:stars1:g:level_1 = 2", "withOUTSolution:tries:stars2:g:level_1 = 2", "withSolution:tries:stars3:g:level_1 = 1" },
 			GameAnalytics.Events.Where(e => e.Contains("tries")));
 	}
+
+	[Fact]
+	public void TheBestStarTierSurvivesARestart()
+	{
+		TestHost.Fresh();
+		HG.Game.Instance.Player.updateStatisticWithInfo(new EndLevelInfo("level_1", "g", 10, 3, false, true));
+		TestHost.Fresh(false);
+		GameAnalytics.Events.Clear();
+		HG.Game.Instance.Player.updateStatisticWithInfo(new EndLevelInfo("level_1", "g", 10, 3, false, true));
+		Assert.DoesNotContain(GameAnalytics.Events, e => e.Contains("tries"));
+		Assert.DoesNotContain("\"nNo\":2", Newtonsoft.Json.JsonConvert.SerializeObject(HG.Game.Instance.Player.getInfoByName("level_1")));
+	}
 }

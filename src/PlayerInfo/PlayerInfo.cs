@@ -45,6 +45,7 @@ namespace PlayerInfo
     /// Highest star count reached on a completed run; -1 means never completed, so indexes 0 to 3
     /// all still collect tries.
     /// </summary>
+    [Newtonsoft.Json.JsonProperty("StarsReached")]
     int starsReached = -1;
 
     public LevelStatisticsInfo()

@@ -24,6 +24,7 @@ namespace Statistics
 			Directory.CreateDirectory(path);
 
 			string filePath = path + "/" + fileName;
+			File.AppendAllText(filePath, text);
 		}
 
 		

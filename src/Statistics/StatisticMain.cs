@@ -47,6 +47,7 @@ namespace Statistics
 			// Time spent after the playback report. For example, a report at 40 s and a finish at
 			// 55 s gives 15 s.
 			levelInfo.replayTimeInSec = Time.timeSinceLevelLoad - levelInfo.timeInSec;
+			FileWriter.Instance.AppendToFile("levels.txt", Newtonsoft.Json.JsonConvert.SerializeObject(levelInfo) + "\n");
 
 			// Fresh record and flag, so the next level starts from zero.
 			levelInfo = new LevelInfo ();
