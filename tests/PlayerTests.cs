@@ -7,7 +7,7 @@ using PlayerInfo;
 public class PlayerTests
 {
 	[Fact]
-	public void FlagsMusicAndCheatUnlockSurviveALoadAndClearPlayerStartsAfresh()
+	public void ProfileSurvivesALoadAndClearPlayerStartsAfresh()
 	{
 		TestHost.Fresh();
 		UnbiasedTime.Instance.offset = TimeSpan.Zero;
@@ -18,6 +18,10 @@ public class PlayerTests
 		player.OnFirstVideoWatched();
 		player.updateLevelInfo(new EndLevelInfo("level_1", "g", 30, 1, false, true));
 		player.getInfoByName("level_2");
+		int keys = player.KeysAmount;
+		player.SpendKeys(1);
+		player.setCompletedReason("level_1", DustReason.Perfect);
+		player.SetGalaxyUnlocked(2);
 		player.unlockLevelsCheat();
 		Player loaded = Player.load();
 		Assert.Equal(id, loaded.installID);
@@ -25,6 +29,8 @@ public class PlayerTests
 		Assert.True(loaded.ShowedKeysTutorial);
 		Assert.Equal(2, loaded.getPerfectCount());
 		Assert.True(loaded.getInfoByName("level_2").isCompleted());
+		Assert.Equal((keys - 1, player.NewKeyTimestamp, 999), (loaded.KeysAmount, loaded.NewKeyTimestamp, loaded.getInfoByName("level_1").EnergyUsedMin));
+		Assert.True(loaded.isReasonCompleted("level_1", DustReason.Perfect) && loaded.IsGalaxyUnlocked(2) && !loaded.IsGalaxyUnlocked(3));
 		Assert.True(loaded.isVideoMultiplierOnCooldown());
 		UnbiasedTime.Instance.offset = TimeSpan.FromSeconds(HG.Game.Balance.videoFirstDelaySeconds + 1);
 		Assert.False(loaded.isVideoMultiplierOnCooldown());

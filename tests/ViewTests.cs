@@ -1,24 +1,29 @@
-using System.Reflection;
 using UnityEngine;
 
 public class ViewTests
 {
 	[Fact]
-	public void EquipItemsEquipsKnownIdsThenRemovesItself()
+	public void EquipItemsPutsKnownIdsInTheHerosHandThenRemovesItself()
 	{
 		TestHost.Fresh();
-		var sword = new InvBaseItem { id16 = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5 };
+		var model = EngineHost.RegisterPrefab("SwordModel", () => new GameObject("SwordModel"));
+		var sword = new InvBaseItem { id16 = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5, attachment = model };
 		GameObject hero = null;
+		InvAttachmentPoint hand = null;
 		EngineHost.Build(() =>
 		{
 			new GameObject("Db").AddComponent<InvDatabase>().items.Add(sword);
 			hero = new GameObject("Hero");
 			hero.AddComponent<EquipItems>().itemIDs = new[] { 1, 99 };
+			hand = new GameObject("Hand").AddComponent<InvAttachmentPoint>();
+			hand.slot = InvBaseItem.Slot.Weapon;
+			hand.transform.parent = hero.transform;
 		});
 		EngineHost.Step();
 		var item = hero.GetComponent<InvEquipment>().GetItem(InvBaseItem.Slot.Weapon);
 		Assert.Same(sword, item.baseItem);
-		Assert.InRange((int)item.quality, 0, 11);
+		Assert.Matches("^[A-Z][a-z]+ Sword$", item.name);
+		Assert.NotNull(hand.transform.Find("SwordModel(Clone)"));
 		Assert.InRange(item.itemLevel, 3, 5);
 		Assert.Contains("Can't resolve the item ID of 99", EngineHost.Log);
 		Assert.True(hero.GetComponent<EquipItems>() == null);
@@ -39,6 +44,10 @@ public class ViewTests
 		head.equipment = eq;
 		head.slot = InvBaseItem.Slot.Head;
 		head.label = head.gameObject.AddComponent<UILabel>();
+		var weapon = new GameObject("Weapon").AddComponent<UIEquipmentSlot>();
+		weapon.equipment = eq;
+		weapon.slot = InvBaseItem.Slot.Weapon;
+		weapon.label = weapon.gameObject.AddComponent<UILabel>();
 		var bag = new GameObject("Bag").AddComponent<UIStorageSlot>();
 		bag.storage = bag.gameObject.AddComponent<UIItemStorage>();
 		bag.label = bag.gameObject.AddComponent<UILabel>();
@@ -48,9 +57,10 @@ public class ViewTests
 		Assert.EndsWith(" Helm", head.label.text);
 		Assert.Equal("", bag.label.text);
 		head.SendMessage("OnClick");
+		weapon.SendMessage("OnClick");
 		bag.SendMessage("OnClick");
 		EngineHost.Step();
-		Assert.Equal("", head.label.text);
+		Assert.Equal(("", ""), (head.label.text, weapon.label.text));
 		Assert.EndsWith(" Helm", bag.label.text);
 		Assert.Null(UIItemSlot.dragged);
 	}
@@ -112,12 +122,9 @@ public class ViewTests
 		link.SendMessage("OnClick");
 		Assert.Equal(new[] { "https://example.org" }, EngineHost.OpenedUrls);
 
-		var fx = link.AddComponent<BasicPostEffect>();
+		var fx = new GameObject("Camera").AddComponent<BasicPostEffect>();
+		fx.gameObject.AddComponent<Camera>();
 		fx.mat = new Material();
-		var frame = new RenderTexture();
-		typeof(BasicPostEffect).GetMethod("OnRenderImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fx, new object[] { frame, null });
-		Assert.Same(frame, fx.mat.mainTexture);
-
 		var bloom = link.AddComponent<UnityStandardAssets.ImageEffects.BloomOptimized>();
 		var mod = link.AddComponent<Rendering.BloomModifier>();
 		EngineHost.Set(mod, "curve", AnimationCurve.Linear(0, 0, 1, 1));
@@ -125,5 +132,6 @@ public class ViewTests
 		EngineHost.Set(mod, "multiplier", 3f);
 		EngineHost.Run(2.5f);
 		Assert.Equal(3 * 0.48f / 2, bloom.intensity, 3);
+		Assert.IsType<RenderTexture>(fx.mat.mainTexture);
 	}
 }

@@ -22,7 +22,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	{
 		public bool value;
 		public static implicit operator ObscuredBool(bool v) { return new ObscuredBool { value = v }; }
-		public static implicit operator bool(ObscuredBool o) { return o.value; }
 	}
 
 	public static class ObscuredPrefs

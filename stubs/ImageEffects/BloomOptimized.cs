@@ -5,6 +5,6 @@ namespace UnityStandardAssets.ImageEffects
 {
 	public class BloomOptimized : MonoBehaviour
 	{
-		public float intensity = 0.75f, threshold = 0.25f;
+		public float intensity = 0.75f;
 	}
 }

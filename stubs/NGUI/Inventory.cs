@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class InvBaseItem
 {
-	public enum Slot { None, Weapon, Shield, Body, Head, Hands, Feet, Trinket }
+	public enum Slot { None, Weapon, Head }
 	public int id16, minItemLevel = 1, maxItemLevel = 50;
 	public string name;
 	public Slot slot;
@@ -13,12 +13,12 @@ public class InvBaseItem
 
 public class InvGameItem
 {
-	public enum Quality { Poor, Common, Good, Rare, Epic, Legendary }
+	public enum Quality { Broken, Worn, Poor, Plain, Common, Sturdy, Fine, Good, Superior, Rare, Epic, Legendary }
 	public Quality quality = Quality.Common;
-	public int itemLevel = 1, id;
+	public int itemLevel = 1;
 	public InvBaseItem baseItem;
 
-	public InvGameItem(int id, InvBaseItem bi) { this.id = id; baseItem = bi; }
+	public InvGameItem(int id, InvBaseItem bi) { baseItem = bi; }
 
 	public string name { get { return baseItem == null ? null : quality + " " + baseItem.name; } }
 }
@@ -41,14 +41,18 @@ public class InvDatabase : MonoBehaviour
 
 public class InvEquipment : MonoBehaviour
 {
-	public InvGameItem[] items = new InvGameItem[8];
+	public InvGameItem[] items = new InvGameItem[3];
 
 	public void Equip(InvGameItem item) { if (item != null && item.baseItem != null) Replace(item.baseItem.slot, item); }
 
+	// An item of another slot is handed back; the slot's attachment points among the children get its model.
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
 	{
+		if (item != null && item.baseItem?.slot != slot) return item;
 		var prev = items[(int)slot];
 		items[(int)slot] = item;
+		foreach (var p in GetComponentsInChildren<MonoBehaviour>())
+			if (p.GetType().GetField("slot")?.GetValue(p) is InvBaseItem.Slot s && s == slot) EngineHost.Call(p, "Attach", item?.baseItem.attachment);
 		return prev;
 	}
 

@@ -5,7 +5,6 @@ using UnityEngine;
 public class AutoFade : MonoBehaviour
 {
 	static AutoFade current;
-	public Color color;
 	public float alpha;
 
 	public static bool Fading { get { return current; } }
@@ -16,7 +15,6 @@ public class AutoFade : MonoBehaviour
 		var go = new GameObject("AutoFade");
 		DontDestroyOnLoad(go);
 		current = go.AddComponent<AutoFade>();
-		current.color = aColor;
 		current.StartCoroutine(current.Fade(aLevelName, aFadeOutTime, aFadeInTime));
 	}
 

@@ -32,9 +32,8 @@ public class Camera : Behaviour
 
 public class Renderer : Component
 {
-	public bool enabled = true;
 	public Material material;
-	public bool isVisible => enabled && eGo.activeInHierarchy && Camera.main is Camera c && c.Sees(transform.position);
+	public bool isVisible => eGo.activeInHierarchy && Camera.main is Camera c && c.Sees(transform.position);
 }
 
 public class SpriteRenderer : Renderer
@@ -43,8 +42,7 @@ public class SpriteRenderer : Renderer
 	public Sprite sprite;
 }
 
-public class Collider : Component { public bool enabled = true; }
-public class BoxCollider : Collider { }
+public class BoxCollider : Component { public bool enabled = true; }
 
 public class Collider2D : Behaviour
 {
@@ -67,8 +65,6 @@ public class BoxCollider2D : Collider2D
 
 public class AudioSource : Behaviour
 {
-	public AudioClip clip;
-	public float volume = 1;
 	public void PlayOneShot(AudioClip clip, float volumeScale = 1) => EngineHost.PlayedSounds.Add(clip?.name);
 }
 
@@ -77,11 +73,10 @@ public class Material : Object
 {
 	internal Dictionary<string, float> fs = new();
 	public Texture mainTexture;
-	public Color color = Color.white;
 	public Material() { }
 	public Material(Material source)
 	{
-		name = source.name; mainTexture = source.mainTexture; color = source.color;
+		name = source.name; mainTexture = source.mainTexture;
 		fs = new Dictionary<string, float>(source.fs);
 	}
 	public void SetFloat(string name, float value) => fs[name] = value;
@@ -96,7 +91,6 @@ public class AudioClip : Object { }
 
 public class TextAsset : Object
 {
-	public TextAsset() : this("") { }
 	public TextAsset(string text) { this.text = text; }
 	public string text { get; }
 }

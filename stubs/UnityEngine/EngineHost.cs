@@ -120,6 +120,7 @@ public static class EngineHost
 			Each("Update");
 			Resume(false);
 			Each("LateUpdate");
+			foreach (var c in live.SelectMany(g => g.eComps).OfType<Camera>().Where(c => c.enabled).ToArray()) Send(c.eGo, "OnRenderImage", new RenderTexture(), new RenderTexture());
 			Resume(true);
 			for (int j = 0; j < dq.Count;)
 				if (Time.t >= dq[j].at - E) { var o = dq[j].o; dq.RemoveAt(j); Kill(o); } else j++;
@@ -150,20 +151,21 @@ public static class EngineHost
 		foreach (var b in Behaviours()) if (b.eStarted && b.eEn && !b.eDead && b.eGo.activeInHierarchy) Call(b, m);
 	}
 
-	internal static bool Call(object o, string n, object a = null)
+	internal static bool Call(object o, string n, params object[] a)
 	{
 		if (o is Object u && u.eDead) return false;
 		var t = o.GetType();
 		if (!mc.TryGetValue((t, n), out var m))
 		{
 			for (var b = t; m == null && b != null && b != typeof(object); b = b.BaseType)
-				m = b.GetMethods(BF).FirstOrDefault(x => x.Name == n && x.GetParameters().Length < 2);
+				m = b.GetMethods(BF).FirstOrDefault(x => x.Name == n && x.GetParameters().Length < 3);
 			mc[(t, n)] = m;
 		}
 		if (m == null) return false;
 		try
 		{
-			if (m.Invoke(o, m.GetParameters().Length == 0 ? null : new[] { a }) is IEnumerator e && o is MonoBehaviour mb) mb.StartCoroutine(e);
+			Array.Resize(ref a, m.GetParameters().Length);
+			if (m.Invoke(o, a) is IEnumerator e && o is MonoBehaviour mb) mb.StartCoroutine(e);
 		}
 		catch (Exception x) { Debug.LogError((x.InnerException ?? x).ToString()); }
 		return true;
@@ -271,7 +273,7 @@ public static class EngineHost
 		Send(p.a.eGo, m, p.b);
 		Send(p.b.eGo, m, p.a);
 	}
-	static void Send(GameObject g, string m, object a)
+	static void Send(GameObject g, string m, params object[] a)
 	{
 		if (g.eDead || !g.activeInHierarchy) return;
 		foreach (var c in g.eComps.ToArray()) Call(c, m, a);

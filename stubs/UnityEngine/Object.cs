@@ -7,8 +7,6 @@ using static UnityEngine.EngineHost;
 
 namespace UnityEngine;
 
-public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 public class Object
 {
 	static int ids;
@@ -50,7 +48,6 @@ public class GameObject : Object
 	readonly Transform t;
 	public string tag = "Untagged";
 	public int layer;
-	public GameObject() : this("New Game Object") { }
 	public GameObject(string name)
 	{
 		this.name = name;
@@ -112,12 +109,12 @@ public class GameObject : Object
 		return default;
 	}
 	public static GameObject Find(string name) => live.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-	public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+	public void SendMessage(string methodName, object value = null)
 	{
 		if (!activeInHierarchy) return;
 		bool any = false;
 		foreach (var c in eComps.ToArray()) any |= Call(c, methodName, value);
-		if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 	}
 }
 
@@ -129,13 +126,12 @@ public class Component : Object
 	public Transform transform => eGo?.transform;
 	public override string name { get => eGo.name; set => eGo.name = value; }
 	public string tag { get => eGo.tag; set => eGo.tag = value; }
-	public Component GetComponent(Type type) => eGo.GetComponent(type);
 	public T GetComponent<T>() => eGo.GetComponent<T>();
 	public T[] GetComponents<T>() => eGo.GetComponents<T>();
 	public T GetComponentInChildren<T>(bool includeInactive = false) => eGo.GetComponentInChildren<T>(includeInactive);
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) => eGo.GetComponentsInChildren<T>(includeInactive);
 	public T GetComponentInParent<T>() => eGo.GetComponentInParent<T>();
-	public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => eGo.SendMessage(methodName, value, options);
+	public void SendMessage(string methodName, object value = null) => eGo.SendMessage(methodName, value);
 }
 
 public class Behaviour : Component
@@ -220,7 +216,6 @@ public class Transform : Component, IEnumerable
 	public Vector3 right => rotation * Vector3.right;
 	public Transform root => eP is null ? this : eP.root;
 	public int childCount => eKids.Count;
-	public Transform GetChild(int index) => eKids[index];
 	public void SetParent(Transform parent, bool worldPositionStays = true)
 	{
 		Vector3 wp = position, ws = lossyScale;

@@ -79,10 +79,8 @@ public static class PlayerPrefs
 	static void S(string k, string v) { D[k] = v; Save(); }
 	static readonly CultureInfo I = CultureInfo.InvariantCulture;
 	public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var s) && int.TryParse(s, NumberStyles.Integer, I, out var v) ? v : defaultValue;
-	public static float GetFloat(string key, float defaultValue = 0) => D.TryGetValue(key, out var s) && float.TryParse(s, NumberStyles.Float, I, out var v) ? v : defaultValue;
 	public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var s) ? s : defaultValue;
 	public static void SetInt(string key, int value) => S(key, value.ToString(I));
-	public static void SetFloat(string key, float value) => S(key, value.ToString("R", I));
 	public static void SetString(string key, string value) => S(key, value);
 	public static bool HasKey(string key) => D.ContainsKey(key);
 	public static void DeleteAll() { D.Clear(); Save(); }
@@ -106,7 +104,7 @@ public static class Resources
 
 public enum KeyCode { Escape = 27 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 public struct Touch
 {

@@ -6,26 +6,20 @@ namespace Vectrosity
 {
 	public class VectorLine
 	{
-		public string name;
 		public List<Vector3> points3;
-		public Texture texture;
 		public float lineWidth;
 		public Color color = Color.white;
 		public Material material;
-		public bool drawn;
 
 		public VectorLine(string name, List<Vector3> points, Texture texture, float width)
 		{
-			this.name = name;
 			points3 = points;
-			this.texture = texture;
 			lineWidth = width;
 		}
 
 		public void SetColor(Color color) { this.color = color; }
 		public void SetWidth(float width) { lineWidth = width; }
-		public void Draw3D() { drawn = true; }
-		public static void Destroy(ref VectorLine line) { line = null; }
+		public void Draw3D() { }
 
 		// Catmull-Rom through p; keeps the line's point count, else 10 points a span.
 		public void MakeSpline(Vector3[] p)
