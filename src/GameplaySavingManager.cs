@@ -9,7 +9,7 @@ public abstract class GameplaySavingManager : MonoBehaviour {
     
     /// <summary>
     /// Only chains that consume energy become part of the stored solution; all other chains are
-    /// dropped here.
+    /// dropped here. A rewind past the addition takes the chain out, so only the run that wins is saved.
     /// </summary>
     public void AddChainInfo(ChainCreationInfo info, bool consumesEnergy) {
         if (!consumesEnergy) {
@@ -17,10 +17,7 @@ public abstract class GameplaySavingManager : MonoBehaviour {
         }
         
         chainsInfo.Add(info);
-    }
-    
-    public void RemoveChainInfo(ChainCreationInfo info) {
-        chainsInfo.Remove(info);
+        CALRIVAN.Game.Instance.TimeManager.RememberAction(new ReversingTimeAction(() => chainsInfo.Remove(info)));
     }
     
     public abstract void SaveGameplay();

@@ -25,7 +25,7 @@ public class LineTimeCreator
 		}));
 	}
 
-	// A placed link broke: its chain ends now and goes to the solution recorder, until a rewind past the break takes it out.
+	// A placed link broke: its chain ends now and goes to the solution recorder.
 	public bool RemoveLine(LineController line)
 	{
 		ChainController chain;
@@ -34,12 +34,8 @@ public class LineTimeCreator
 		chains.Remove(line);
 		LevelManager level = HG.Game.Instance.LevelManager;
 		chain.MyInfo.destructionTime = level.LevelTime;
-		GameplaySavingManager recorder = level.GameplaySavingManager;
-		if (recorder != null)
-		{
-			recorder.AddChainInfo(chain.MyInfo, chain.ConsumesEnergy);
-			HG.Game.Instance.TimeManager.RememberAction(new ReversingTimeAction(() => recorder.RemoveChainInfo(chain.MyInfo)));
-		}
+		if (level.GameplaySavingManager != null)
+			level.GameplaySavingManager.AddChainInfo(chain.MyInfo, chain.ConsumesEnergy);
 		return true;
 	}
 }

@@ -324,7 +324,7 @@ public class LevelEndTests : IDisposable
 		Assert.Equal(2, Hint().SecondWorld.WorldIdOnLevel);
 	}
 
-	// A link of an abandoned attempt (placed, then broken by a crossing one) is not recorded after a restart.
+	// A link of an abandoned attempt (placed, then broken by a crossing one), or of an earlier win, is not recorded after a restart.
 	[Fact]
 	public void Recording_KeepsOnlyTheChainsOfTheRunThatWon()
 	{
@@ -345,6 +345,9 @@ public class LevelEndTests : IDisposable
 		EngineHost.Step(6);
 		Assert.Equal(new[] { 3, 4 }, Assert.Single(Game.Instance.LevelManager.LineChains).MyInfo.worldsIds);
 		Manager.restartLevel();
+		Assert.True(EngineHost.RunUntil(() => Manager.getCurrentLevelState() == LevelState.Playing, 10));
+		Win();
+		Menu.restartGame();
 		Assert.True(EngineHost.RunUntil(() => Manager.getCurrentLevelState() == LevelState.Playing, 10));
 		Win();
 		Assert.Equal(new[] { 1, 2 }, Assert.Single(JsonConvert.DeserializeObject<List<ChainCreationInfo>>(holder.SerializedSolution)).worldsIds);
