@@ -70,7 +70,8 @@ public class AppodealController : MonoBehaviour, IPermissionGrantedListener, IRe
 
     public void onRewardedVideoFinished(double amount, string name)
     {
-        actionsToCarryOutOnUpdate.Add(OnVideoFinished);
+        lock (actionsToCarryOutOnUpdate)
+            actionsToCarryOutOnUpdate.Add(OnVideoFinished);
     }
 
 #endregion
@@ -190,15 +191,19 @@ public class AppodealController : MonoBehaviour, IPermissionGrantedListener, IRe
     }
 
     /// <summary>
-    /// The queue is cleared after every action has run, so each queued action runs once.
+    /// The queue is cleared after every action has run, so each queued action runs once. The lock
+    /// keeps callbacks from other threads waiting until then.
     /// </summary>
     void Update()
     {
-        foreach (Action action in actionsToCarryOutOnUpdate)
+        lock (actionsToCarryOutOnUpdate)
         {
-            action();
+            foreach (Action action in actionsToCarryOutOnUpdate)
+            {
+                action();
+            }
+            actionsToCarryOutOnUpdate.Clear();
         }
-        actionsToCarryOutOnUpdate.Clear();
     }
 
     /// <summary>

@@ -55,13 +55,11 @@ abstract class CreatingLineState
 			
 			var world = coll.gameObject.GetComponent<WorldController>();
 			
-			// A planet is listed once even if several of its colliders enter.
-			if (!collidedWorlds.Contains(world))
-			{
-				collidedWorlds.Add(world);
+			// A planet is listed once for each of its colliders that enters, so it stays listed
+			// until the last of them exits.
+			collidedWorlds.Add(world);
 
-				myLine.SendMarkedForCreationSignal();
-			}
+			myLine.SendMarkedForCreationSignal();
 			
             
 		}

@@ -67,7 +67,7 @@ public class EditorMapConnectionBehaviour : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
-		if (Application.isEditor)
+		if (Application.isEditor && !(connection.from == null) && !(connection.to == null))
 		{
 			updatePosition();
 		}

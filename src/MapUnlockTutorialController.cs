@@ -12,6 +12,7 @@ public class MapUnlockTutorialController : MonoBehaviour {
     UILabel amountLabel = null;
 
     void OnEnable () {
+        mapNode.OnBecameActive += onNodeBecameActive;
     }
 
     void OnDisable()
@@ -21,8 +22,6 @@ public class MapUnlockTutorialController : MonoBehaviour {
 
     void Awake()
     {
-        mapNode.OnBecameActive += onNodeBecameActive;
-
     }
 
     void Start()

@@ -62,7 +62,7 @@ public class PreloaderController: MonoBehaviour
 		AsyncOperation async = Application.LoadLevelAsync(m_LevelName);
 		async.allowSceneActivation = false;
 
-		while(async.progress < 0.99f)
+		while(async.progress < 0.9f)
 			yield return new WaitForEndOfFrame();
 
 		async.allowSceneActivation = true;

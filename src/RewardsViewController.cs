@@ -62,11 +62,11 @@ public class RewardsViewController: MonoBehaviour
 	{
 		currentIndex ++;
 
-		// The next step is scheduled only while children remain past the current index.
-		if ( currentIndex < grid.GetChildList().Count )
+		// The next step is scheduled only while a child remains past the current index.
+		if ( currentIndex + 1 < grid.GetChildList().Count )
 			scrollAfterDelay ( movementDelay );
 
-		// Looked up after scheduling, so the chain stops only when the index reaches the end.
+		// Looked up after scheduling, so the chain stops at the last child, the first one's copy.
 		var t = grid.GetChild ( currentIndex );
 		centerScript.CenterOn ( t );
 

@@ -10,6 +10,11 @@ public class WorldLineDesroyingDetector : TutorialControllerBase
 		world.OnLineDestruction += onLineDestroyed;
 	}
 
+	void OnDestroy () {
+
+		world.OnLineDestruction -= onLineDestroyed;
+	}
+
 	/// <summary>
 	/// Empty hook for subclasses. It is called on each line destruction in world.
 	/// </summary>

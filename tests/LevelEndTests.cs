@@ -76,6 +76,8 @@ public class LevelEndTests : IDisposable
 		Assert.Equal(5, grid.GetChildList().Count);
 		EngineHost.Run(1.5f);
 		Assert.Equal(grid.GetChild(1), rewards.GetComponent<UICenterOnChild>().centeredObject);
+		EngineHost.Run(10);
+		Assert.Equal(grid.GetChild(4), rewards.GetComponent<UICenterOnChild>().centeredObject);
 		Assert.Equal("Gate_sun", player.UnshownLevelInfo.levelName);
 		Assert.Equal(3, player.UnshownLevelInfo.starsCount);
 		Assert.Equal(1, player.achievmentsCounters["PerfectLevels"]);
@@ -86,6 +88,7 @@ public class LevelEndTests : IDisposable
 		EngineHost.Step();
 		Win();
 		Assert.Equal(new[] { 1, 1, 1 }, Credited());
+		Assert.Equal(1, player.achievmentsCounters["PerfectLevels"]);
 		Assert.Single(Get<UIGrid>(Get<RewardsViewController>(Menu, "rewardsViewController"), "grid").GetChildList());
 	}
 
@@ -94,7 +97,7 @@ public class LevelEndTests : IDisposable
 	{
 		TestHost.Fresh();
 		string file = System.IO.Path.Combine(Application.persistentDataPath, "LinkerStatistic", "levels.txt");
-		System.IO.File.Delete(file);
+		if (System.IO.File.Exists(file)) System.IO.File.Delete(file);
 		EngineHost.RegisterScene("TitleScreen", () => { });
 		foreach (var scene in new[] { "First", "Second" })
 		{

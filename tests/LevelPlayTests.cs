@@ -66,6 +66,25 @@ public class LevelPlayTests
 		Assert.Equal(1, Level.energyUsed);
 	}
 
+	// A planet at (0,2) with a second, wider collider: the link crosses both, then only the wide one.
+	[Fact]
+	public void ALinkStillCrossingOneColliderOfAForeignPlanetIsNotPlaced()
+	{
+		TestHost.Fresh();
+		Load(new[] { A, B, new Vector2(0, 2) }, Far);
+		worlds[2].gameObject.AddComponent<CircleCollider2D>().radius = 2.5f;
+		EngineHost.TouchDown(LevelScene.ScreenPoint(A));
+		EngineHost.Step();
+		foreach (var p in new[] { new Vector2(-3, 2), new Vector2(-3, 4), new Vector2(0, 4), new Vector2(3, 4), new Vector2(3, 2), B })
+		{
+			EngineHost.TouchMove(LevelScene.ScreenPoint(p));
+			EngineHost.Step();
+		}
+		EngineHost.TouchUp();
+		EngineHost.Step(8);
+		Assert.Empty(Lines);
+	}
+
 	// The snapped planet is kept for 0.3 s after the finger leaves its reach.
 	[Theory]
 	[InlineData(3, true)]

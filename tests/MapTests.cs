@@ -23,6 +23,8 @@ public class MapTests
 		HG.Game.Instance.Achievements.onGalaxyPassed += () => passed++;
 		HG.Game.Instance.Achievements.onGalaxyFullyCompleted += () => full++;
 		EngineHost.LoadScene("TitleScreen");
+		Tutorial.gameObject.SetActive(false);
+		Tutorial.gameObject.SetActive(true);
 		EngineHost.Run(0.2f);
 		Assert.Null(P.UnshownLevelInfo);
 		Assert.Equal(("star_Full", "star_Empty", "star_Inactive"), (Star(0, 2), Star(1, 2), Star(3, 0)));

@@ -23,6 +23,7 @@ public class PlayerTests
 		player.setCompletedReason("level_1", DustReason.Perfect);
 		player.SetGalaxyUnlocked(2);
 		player.unlockLevelsCheat();
+		player.setRewindSpeed(3);
 		Player loaded = Player.load();
 		Assert.Equal(id, loaded.installID);
 		Assert.Equal("theme_2", loaded.AvailableMusic.Single());
@@ -32,6 +33,7 @@ public class PlayerTests
 		Assert.Equal((keys - 1, player.NewKeyTimestamp, 999), (loaded.KeysAmount, loaded.NewKeyTimestamp, loaded.getInfoByName("level_1").EnergyUsedMin));
 		Assert.True(loaded.isReasonCompleted("level_1", DustReason.Perfect) && loaded.IsGalaxyUnlocked(2) && !loaded.IsGalaxyUnlocked(3));
 		Assert.True(loaded.isVideoMultiplierOnCooldown());
+		Assert.Equal(3, loaded.getRewindSpeed());
 		UnbiasedTime.Instance.offset = TimeSpan.FromSeconds(HG.Game.Balance.videoFirstDelaySeconds + 1);
 		Assert.False(loaded.isVideoMultiplierOnCooldown());
 		UnbiasedTime.Instance.offset = TimeSpan.Zero;

@@ -182,13 +182,13 @@ namespace Achievements
     }
 
     /// <summary>
-    /// Perfect means 3 stars now, and no earlier session result this session with fewer than 3
-    /// stars. getMaxStars always returns 3, so the stored-history check never blocks.
+    /// Perfect means 3 stars now, and neither an earlier result this session nor the stored
+    /// history already had 3 stars.
     /// </summary>
     protected static bool PerfectLevelPassFirstTime(PlayerInfo.PlayerLevelInfo cached, PlayerInfo.EndLevelInfo now, PlayerInfo.EndLevelInfo bestThisSession)
     {
-      bool lastSessionIsPerfectLevel = bestThisSession != null && bestThisSession.starsCount < 3;
-      bool lastHisoryIsPerfecinLevel = cached.getMaxStars() < 3;
+      bool lastSessionIsPerfectLevel = bestThisSession != null && bestThisSession.starsCount >= 3;
+      bool lastHisoryIsPerfecinLevel = cached.isMaxStars();
       bool result = !lastHisoryIsPerfecinLevel && !lastSessionIsPerfectLevel && now.starsCount == 3;
       return result;
     }

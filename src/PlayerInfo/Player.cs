@@ -8,8 +8,7 @@ using GameAnalyticsSDK;
 namespace PlayerInfo
 {
 	/// <summary>
-	/// Json.NET stores public members and those marked JsonProperty. rewindSpeed is private and
-	/// unmarked, so it is not kept across loads.
+	/// Json.NET stores public members and those marked JsonProperty.
 	/// </summary>
 	[Serializable]
 	public class Player
@@ -25,6 +24,7 @@ namespace PlayerInfo
 		public int JsonFormatVersion = 1;
 		public event System.Action OnKeysChanged = ()=>{};
 
+		[JsonPropertyAttribute("RewindSpeed")]
 		private float rewindSpeed;
 		private float mapOffset;
 		private float fastForwardSpeed;

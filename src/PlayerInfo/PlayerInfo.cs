@@ -85,9 +85,8 @@ namespace PlayerInfo
           GameAnalytics.NewDesignEvent("withOUTSolution:tries:stars" + i + ":" + endGameInfo.galaxy + ":" + info.SceneName, starStatusesInfo[i].numberOfTriesWithoutSolution);
         }
       }
-      // Only completed runs raise the bar, and they also lower it if the run had fewer stars than
-      // the previous best.
-      if (endGameInfo.wasCompleted)
+      // Only completed runs with more stars than the previous best raise the bar.
+      if (endGameInfo.wasCompleted && endGameInfo.starsCount > starsReached)
       {
         starsReached = endGameInfo.starsCount;
       }
