@@ -9,7 +9,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using static LevelMenu;
 
-// The end of a level (J10), solution hints (J13), their recording (J14) and playing all solutions (J15).
+// The end of a level, solution hints, their recording and playing all solutions.
 public class LevelEndTests : IDisposable
 {
 	public LevelEndTests()

@@ -36,7 +36,7 @@ public class LevelPlayTests
 	static bool Spawned(string name) => GameObject.Find(name + "(Clone)") != null;
 
 	[Fact]
-	public void J6_ALinkFollowsTheFingerSnapsAndIsPlacedAfterFiveUpdates()
+	public void ALinkFollowsTheFingerSnapsAndIsPlacedAfterFiveUpdates()
 	{
 		TestHost.Fresh();
 		Load(new[] { A, B }, new Vector2(0, -4));
@@ -124,7 +124,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void J7_APlacedLinkFollowsItsPlanetsIsPluckedAndBreaksOnTheHeart()
+	public void APlacedLinkFollowsItsPlanetsIsPluckedAndBreaksOnTheHeart()
 	{
 		TestHost.Fresh();
 		Load(new[] { A, B }, new Vector2(-1, -6), () => LevelScene.Swarm(heart, new[] { new Vector2(-1, 2), Far }));
@@ -164,7 +164,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void J8_ASwarmFliesInDiesOnALinkAndTheLevelIsWon()
+	public void ASwarmFliesInDiesOnALinkAndTheLevelIsWon()
 	{
 		TestHost.Fresh();
 		bool won = false;
@@ -217,7 +217,7 @@ public class LevelPlayTests
 
 	// Children that die on the heart while still flying out are counted back by a restart: the level is won only when no enemy is left.
 	[Fact]
-	public void J8_ARestartAfterAFlyOutDeathCountsTheChildrenBack()
+	public void ARestartAfterAFlyOutDeathCountsTheChildrenBack()
 	{
 		TestHost.Fresh();
 		bool won = false, enemyLeft = false;
@@ -252,7 +252,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void J9_AnEnemyLocksAPlanetWhichLosesItsLinkAndRewindingClearsTheLock()
+	public void AnEnemyLocksAPlanetWhichLosesItsLinkAndRewindingClearsTheLock()
 	{
 		TestHost.Fresh();
 		Load(new[] { A, B }, new Vector2(0, -4), () => LevelScene.Swarm(worlds[1], new[] { new Vector2(5, 0), Far }));
