@@ -16,9 +16,9 @@ class ActiveLineState : LineState
 	{
 		LineController delObject;
 		MarkType delMark;
-		public DeleterElem(LineController obj , MarkType mark )
+		public DeleterElem(LineController line , MarkType mark )
 		{
-			delObject = obj;
+			delObject = line;
 			delMark = mark;
 		}
 
@@ -120,13 +120,13 @@ class ActiveLineState : LineState
 	public void DestroySelf()
 	{
         
-		GameObject obj = GameObject.Instantiate (myLine.destructionParticlesMain, myLine.transform.position , myLine.transform.rotation);
+		GameObject particles = GameObject.Instantiate (myLine.destructionParticlesMain, myLine.transform.position , myLine.transform.rotation);
 
         // The effect is stretched along x to half the link's length. For example, Length 6 gives
         // an x scale of 3.
         float coef = myLine.Length * 0.5f;
 
-        obj.transform.localScale = new Vector3(coef , 1, 1);
+        particles.transform.localScale = new Vector3(coef , 1, 1);
 
     }
 

@@ -28,7 +28,7 @@ public class EditorMapConnectionBehaviour : MonoBehaviour
 
 	public void setup()
 	{
-		if (!(connection.from == null) && !(connection.to == null))
+		if (connection.from != null && connection.to != null)
 		{
 			// Connections into a ConnectedPerfectLock node are marked perfect and use the gold
 			// connector.
@@ -53,7 +53,7 @@ public class EditorMapConnectionBehaviour : MonoBehaviour
 
 	private void Update()
 	{
-		if (Application.isEditor && !(connection.from == null) && !(connection.to == null))
+		if (Application.isEditor && connection.from != null && connection.to != null)
 		{
 			updateSize();
 			updateRotation();
@@ -67,7 +67,7 @@ public class EditorMapConnectionBehaviour : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
-		if (Application.isEditor && !(connection.from == null) && !(connection.to == null))
+		if (Application.isEditor && connection.from != null && connection.to != null)
 		{
 			updatePosition();
 		}
@@ -94,9 +94,9 @@ public class EditorMapConnectionBehaviour : MonoBehaviour
 
 	private void updateRotation()
 	{
-		Vector3 vector = connection.to.transform.localPosition - connection.from.transform.localPosition;
-		// 57.29578 converts radians to degrees. A node straight above gives 90.
-		float z = 57.29578f * Mathf.Atan2(vector.y, vector.x);
+		Vector3 direction = connection.to.transform.localPosition - connection.from.transform.localPosition;
+		// A node straight above gives 90.
+		float z = Mathf.Rad2Deg * Mathf.Atan2(direction.y, direction.x);
 		base.transform.eulerAngles = new Vector3(0f, 0f, z);
 	}
 }

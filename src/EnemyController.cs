@@ -564,8 +564,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
     private EnemyController CreateEnemyController()
     {
         var controlled =  Instantiate(selfPrefab);
-        var result = controlled.GetComponent<EnemyController>();
-        return result;
+        return controlled.GetComponent<EnemyController>();
     }
     #endregion
 

@@ -34,10 +34,10 @@ public class GalaxyController : MonoBehaviour
 	/// </summary>
 	public bool checkLock()
 	{
-		MapLockController componentInChildren = GetComponentInChildren<MapLockController>();
-		if ((bool)componentInChildren)
+		MapLockController mapLock = GetComponentInChildren<MapLockController>();
+		if (mapLock != null)
 		{
-			return componentInChildren.checkLock();
+			return mapLock.checkLock();
 		}
 		return true;
 	}
@@ -72,14 +72,13 @@ public class GalaxyController : MonoBehaviour
 		}
 		int maxStars = 0;
 		int starsCount = 0;
-		MapNodeController[] array = levels;
-		foreach (MapNodeController mapNodeController in array)
+		foreach (MapNodeController mapNodeController in levels)
 		{
-			PlayerInfo.PlayerLevelInfo infoByName = Game.Instance.Player.getInfoByName(mapNodeController.scene);
-			maxStars += infoByName.getMaxStars();
-			starsCount += infoByName.StarsCount;
+			PlayerInfo.PlayerLevelInfo levelInfo = Game.Instance.Player.getInfoByName(mapNodeController.scene);
+			maxStars += levelInfo.getMaxStars();
+			starsCount += levelInfo.StarsCount;
 		}
-		return (float)starsCount / (float)maxStars * 100f;
+		return (float)starsCount / maxStars * 100f;
 	}
 
 	/// <summary>
@@ -90,42 +89,40 @@ public class GalaxyController : MonoBehaviour
 	{
 		levelSelector = mapController.levelSelector;
 		levels = GetComponentsInChildren<MapNodeController>();
-		List<MapNodeController> list = new List<MapNodeController>();
+		List<MapNodeController> incompleteLevels = new List<MapNodeController>();
 		PlayerInfo.EndLevelInfo unshownLevelInfo = Game.Instance.Player.UnshownLevelInfo;
-		MapNodeController[] array = levels;
-		foreach (MapNodeController mapNodeController in array)
+		foreach (MapNodeController mapNodeController in levels)
 		{
 			mapNodeController.galaxy = this;
-			PlayerInfo.PlayerLevelInfo infoByName = Game.Instance.Player.getInfoByName(mapNodeController.scene);
-			if (!infoByName.isCompleted())
+			PlayerInfo.PlayerLevelInfo levelInfo = Game.Instance.Player.getInfoByName(mapNodeController.scene);
+			if (!levelInfo.isCompleted())
 			{
 				mapNodeController.setStateAll(StarState.Inactive);
-				list.Add(mapNodeController);
+				incompleteLevels.Add(mapNodeController);
 			}
 			else
 			{
-				StartCoroutine(mapNodeController.updateActiveState(infoByName, true));
+				StartCoroutine(mapNodeController.updateActiveState(levelInfo, true));
 			}
 		}
 		// Incomplete nodes are handled in a second pass, after every node has been visited.
-		foreach (MapNodeController item in list)
+		foreach (MapNodeController incompleteLevel in incompleteLevels)
 		{
-			item.checkActiveIncomplete();
-			item.setupTypes();
+			incompleteLevel.checkActiveIncomplete();
+			incompleteLevel.setupTypes();
 		}
-		bool isCompleted = LastLevel.isCompleted;
+		bool wasCompleted = LastLevel.isCompleted;
 		bool wasFullyCompleted = getStarsPercent() >= 100f;
-		MapNodeController[] array2 = levels;
-		foreach (MapNodeController mapNodeController2 in array2)
+		foreach (MapNodeController mapNodeController in levels)
 		{
-			bool applied = applyFromPlayer(mapNodeController2, unshownLevelInfo);
+			bool applied = applyFromPlayer(mapNodeController, unshownLevelInfo);
 			if (applied)
 			{
-				PlayerInfo.PlayerLevelInfo infoByName2 = Game.Instance.Player.getInfoByName(mapNodeController2.scene);
-				StartCoroutine(mapNodeController2.updateActiveState(infoByName2, unblock: false));
+				PlayerInfo.PlayerLevelInfo levelInfo = Game.Instance.Player.getInfoByName(mapNodeController.scene);
+				StartCoroutine(mapNodeController.updateActiveState(levelInfo, unblock: false));
 			}
 		}
-		if (!isCompleted && LastLevel.isCompleted)
+		if (!wasCompleted && LastLevel.isCompleted)
 		{
 			Game.Instance.Achievements.galaxyPassed();
 		}
@@ -133,10 +130,10 @@ public class GalaxyController : MonoBehaviour
 		{
 			Game.Instance.Achievements.galaxyFullyCompleted();
 		}
-		MapSunNodeController[] componentsInChildren = GetComponentsInChildren<MapSunNodeController>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		MapSunNodeController[] sunNodes = GetComponentsInChildren<MapSunNodeController>();
+		for (int i = 0; i < sunNodes.Length; i++)
 		{
-			componentsInChildren[i].checkLock();
+			sunNodes[i].checkLock();
 		}
 		// Sent on every Start while the last level is completed. An empty ID skips it.
 		if (LastLevel.isCompleted && !string.IsNullOrEmpty(completionAchievmentID))
@@ -157,13 +154,12 @@ public class GalaxyController : MonoBehaviour
 	private void moveSelectorToNextLevel(MapNodeController level)
 	{
 		MapNodeController nextLevel = level.getNextLevel();
-		if (!(nextLevel == null))
+		if (nextLevel != null)
 		{
 			levelSelector.setParent(nextLevel.GetComponentInParent<GalaxyController>());
 			if (mapController.screenScrollEnabled())
 			{
-				MoveScrollToLevel componentInParent = GetComponentInParent<MoveScrollToLevel>();
-				componentInParent.MoveToLevel(nextLevel.gameObject);
+				GetComponentInParent<MoveScrollToLevel>().MoveToLevel(nextLevel.gameObject);
 			}
 			levelSelector.MoveTo(nextLevel.transform.localPosition, 0.6f, 0.4f);
 			if (nextLevel.checkActiveIncomplete())

@@ -242,7 +242,7 @@ public class GameOverController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// infoByName is read before updateStatisticWithInfo, so the record and better-result checks
+	/// levelInfo is read before updateStatisticWithInfo, so the record and better-result checks
 	/// compare against the earlier best.
 	/// </summary>
 	private void showVictory()
@@ -263,18 +263,18 @@ public class GameOverController : MonoBehaviour
 		addRewards(starCount);
 		NGUITools.SetActive(victoryButtons, state: true);
 		setStarsVisible(energyProgressController.starsToShow());
-		PlayerInfo.PlayerLevelInfo infoByName = Game.Instance.Player.getInfoByName(Application.loadedLevelName);
+		PlayerInfo.PlayerLevelInfo levelInfo = Game.Instance.Player.getInfoByName(Application.loadedLevelName);
 		// It is a new record when the level was never completed before or this run used less
 		// energy than the stored minimum.
-		if (!infoByName.isCompleted() || Game.Instance.LevelManager.energyUsed < infoByName.EnergyUsedMin)
+		if (!levelInfo.isCompleted() || Game.Instance.LevelManager.energyUsed < levelInfo.EnergyUsedMin)
 		{
 			energyNewRecordLabel.gameObject.SetActive(value: true);
 		}
 		PlayerInfo.EndLevelInfo endLevelInfo = new PlayerInfo.EndLevelInfo(Application.loadedLevelName, Game.Instance.CurrentMapLevelInfo.galaxyName, Game.Instance.LevelManager.energyUsed, energyProgressController.starsToShow(), Game.Instance.HintsShown, wasCompleted: true);
 		Game.Instance.Player.updateStatisticWithInfo(endLevelInfo);
-		if (!infoByName.isCompleted() || endLevelInfo.starsCount > infoByName.StarsCount)
+		if (!levelInfo.isCompleted() || endLevelInfo.starsCount > levelInfo.StarsCount)
 		{
-			Game.Instance.Achievements.LevelFinishedBetter(infoByName, endLevelInfo, Game.Instance.Player.UnshownLevelInfo);
+			Game.Instance.Achievements.LevelFinishedBetter(levelInfo, endLevelInfo, Game.Instance.Player.UnshownLevelInfo);
 			// UnshownLevelInfo holds a result the map has not yet shown. It is replaced only by
 			// another level's result or by more stars on the same level.
 			if (Game.Instance.Player.UnshownLevelInfo == null || Game.Instance.Player.UnshownLevelInfo.levelName != endLevelInfo.levelName || endLevelInfo.starsCount > Game.Instance.Player.UnshownLevelInfo.starsCount)
@@ -291,20 +291,20 @@ public class GameOverController : MonoBehaviour
 	/// </summary>
 	private void addRewards(int startsToShow)
 	{
-		PlayerInfo.PlayerLevelInfo infoByName = Game.Instance.Player.getInfoByName(Application.loadedLevelName);
-		if (startsToShow >= infoByName.getMaxStars() && !infoByName.isReasonCompleted(PlayerInfo.DustReason.Perfect))
+		PlayerInfo.PlayerLevelInfo levelInfo = Game.Instance.Player.getInfoByName(Application.loadedLevelName);
+		if (startsToShow >= levelInfo.getMaxStars() && !levelInfo.isReasonCompleted(PlayerInfo.DustReason.Perfect))
 		{
-			infoByName.setCompletedReason(PlayerInfo.DustReason.Perfect);
+			levelInfo.setCompletedReason(PlayerInfo.DustReason.Perfect);
 			rewardsViewController.addReward(Game.Balance.perfectReward, HGLocalization.Instance.getByTag("menu_for_perfect"), "perfectLevel");
 		}
-		if (infoByName.isSunLevel() && !infoByName.isReasonCompleted(PlayerInfo.DustReason.SunLevel))
+		if (levelInfo.isSunLevel() && !levelInfo.isReasonCompleted(PlayerInfo.DustReason.SunLevel))
 		{
-			infoByName.setCompletedReason(PlayerInfo.DustReason.SunLevel);
+			levelInfo.setCompletedReason(PlayerInfo.DustReason.SunLevel);
 			rewardsViewController.addReward(Game.Balance.sunReward, HGLocalization.Instance.getByTag("menu_for_special"), "specialLevel");
 		}
-		if (completionManager.isLocked && !infoByName.isReasonCompleted(PlayerInfo.DustReason.LockedLevel))
+		if (completionManager.isLocked && !levelInfo.isReasonCompleted(PlayerInfo.DustReason.LockedLevel))
 		{
-			infoByName.setCompletedReason(PlayerInfo.DustReason.LockedLevel);
+			levelInfo.setCompletedReason(PlayerInfo.DustReason.LockedLevel);
 			rewardsViewController.addReward(Game.Balance.lockedReward, HGLocalization.Instance.getByTag("menu_for_locked"), "lockedLevel");
 		}
 		Game.Instance.Player.save();
@@ -382,7 +382,7 @@ public class GameOverController : MonoBehaviour
 	{
 		float delay = 0f;
 		HeartController heartController = UnityEngine.Object.FindObjectOfType<HeartController>();
-		if ((bool)heartController && heartController.goldBorder.activeSelf)
+		if (heartController != null && heartController.goldBorder.activeSelf)
 		{
 			heartController.playStoryGoldAnimation();
 			delay = 0.55f;
@@ -403,10 +403,10 @@ public class GameOverController : MonoBehaviour
 	/// </summary>
 	public void hideStory()
 	{
-		TypewriterEffect component = storyLabel.GetComponent<TypewriterEffect>();
-		if (component.isActive)
+		TypewriterEffect typewriter = storyLabel.GetComponent<TypewriterEffect>();
+		if (typewriter.isActive)
 		{
-			component.Finish();
+			typewriter.Finish();
 			return;
 		}
 		storyLabel.GetComponent<UITweener>().PlayReverse();
@@ -453,7 +453,7 @@ public class GameOverController : MonoBehaviour
 		playAppearingAnim();
 		fireworksObject.SetActive(value: true);
 		HeartController heartController = UnityEngine.Object.FindObjectOfType<HeartController>();
-		if ((bool)heartController && heartController.goldBorder.activeSelf)
+		if (heartController != null && heartController.goldBorder.activeSelf)
 		{
 			heartController.playHideGoldAnimation();
 		}

@@ -24,7 +24,7 @@ public class InvAttachmentPoint : MonoBehaviour
 			if (mPrefab != null)
 			{
 				Transform trans = transform;
-				mChild = Instantiate(mPrefab, trans.position, trans.rotation) as GameObject;
+				mChild = Instantiate(mPrefab, trans.position, trans.rotation);
 				Transform t = mChild.transform;
 				// The local transform is reset after parenting, so the child sits exactly on the
 				// point with unit local scale.

@@ -39,11 +39,11 @@ public class LabelLocalizator : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		UILabel component = GetComponent<UILabel>();
-		if ((bool)component)
+		UILabel label = GetComponent<UILabel>();
+		if (label != null)
 		{
-			defaultFont = (component as UILabel).ambigiousFont;
-			defaultFontSize = (component as UILabel).fontSize;
+			defaultFont = label.ambigiousFont;
+			defaultFontSize = label.fontSize;
 		}
 		HG.Game.Instance.OnLanguageChange += updateLabel;
 		updateLabel();
@@ -59,8 +59,8 @@ public class LabelLocalizator : MonoBehaviour
 		checkFontChange();
 		if (!TextSetFromOutsize)
 		{
-			UILabel component = GetComponent<UILabel>();
-			if (component == null)
+			UILabel label = GetComponent<UILabel>();
+			if (label == null)
 			{
 				Debug.LogError("Failed to find UILabel");
 			}
@@ -68,14 +68,14 @@ public class LabelLocalizator : MonoBehaviour
 			// look up that tag rather than the translated text.
 			if (string.IsNullOrEmpty(locTag))
 			{
-				locTag = component.text;
+				locTag = label.text;
 			}
 			string text = HGLocalization.Instance.getByTag(locTag);
 			if (ToUpper)
 			{
 				text = text.ToUpper();
 			}
-			component.text = text;
+			label.text = text;
 		}
 		EventDelegate.Execute(onUpdate);
 	}
@@ -90,8 +90,8 @@ public class LabelLocalizator : MonoBehaviour
 		{
 			return;
 		}
-		UILabel component = GetComponent<UILabel>();
-		if (component == null)
+		UILabel label = GetComponent<UILabel>();
+		if (label == null)
 		{
 			return;
 		}
@@ -101,16 +101,16 @@ public class LabelLocalizator : MonoBehaviour
 			{
 				if (font.font != null)
 				{
-					component.ambigiousFont = font.font;
+					label.ambigiousFont = font.font;
 				}
 				if (font.size != -1)
 				{
-					component.fontSize = font.size;
+					label.fontSize = font.size;
 				}
 				return;
 			}
 		}
-		component.ambigiousFont = defaultFont;
-		component.fontSize = defaultFontSize;
+		label.ambigiousFont = defaultFont;
+		label.fontSize = defaultFontSize;
 	}
 }

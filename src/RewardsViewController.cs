@@ -34,9 +34,9 @@ public class RewardsViewController: MonoBehaviour
 		// Dust is credited as soon as the reward is added, before anything scrolls into view.
 		Game.Instance.Player.addDust ( amount, gameAnaliticsItemType, true );
 
-		var objNed = NGUITools.AddChild ( grid.gameObject, dustRewardPrefab.gameObject );
+		var rewardObject = NGUITools.AddChild ( grid.gameObject, dustRewardPrefab.gameObject );
 
-		var controller = objNed.GetComponent<DustRewardViewController> ();
+		var controller = rewardObject.GetComponent<DustRewardViewController> ();
 		controller.setup ( amount, reason );
 	}
 
@@ -77,10 +77,10 @@ public class RewardsViewController: MonoBehaviour
 			if ( t == null )
 				return;
 			
-			var comp = t.gameObject.GetComponent<DustRewardViewController> ();
+			var controller = t.gameObject.GetComponent<DustRewardViewController> ();
 
-			if ( comp )
-				comp.playAnim ( blockReceiver.gameObject );
+			if ( controller )
+				controller.playAnim ( blockReceiver.gameObject );
 		} );
 	}
 }

@@ -95,7 +95,7 @@ public class SimpleStringLineController : LineController
             force *= forceStability;
             // Keeps the node within 0.4 of its target. A node 1.0 away is placed 0.4 from the
             // target, in the same direction.
-            if ((targetPos - pos).magnitude > 0.4f)
+            if ((targetPos - pos).magnitude > maxDelta)
             {
                 pos = targetPos + maxDelta * (pos - targetPos).normalized;
             }

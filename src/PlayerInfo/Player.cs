@@ -212,7 +212,7 @@ namespace PlayerInfo
 		}
 		public static Player createPlayerFromJson(string json)
 		{
-			return (json.Length != 0) ? (Player)JsonConvert.DeserializeObject<Player>(json) : null;
+			return (json.Length != 0) ? JsonConvert.DeserializeObject<Player>(json) : null;
 		}
 
 		//
