@@ -49,7 +49,7 @@ static class Program
 		Say($"a finger drew a link from planet 1 to planet 2 across the swarm's path: {level.LineChains.Count()} link placed, energy used {level.energyUsed}");
 		var manager = Game.Instance.getManager();
 		EngineHost.RunUntil(() => manager.getCurrentLevelState() == LevelState.Ended, 30);
-		bool won = LevelMenu.Menu.GetCurrentMenyType() == MenuType.Victory;
+		bool won = LevelMenu.Menu.GetCurrentMenuType() == MenuType.Victory;
 		Say($"level {(won ? "won" : "not won")} after {level.LevelTime:0.00} s of level time: enemies destroyed {enemies - Object.FindObjectsOfType<EnemyController>().Length} of {enemies}, energy used {level.energyUsed}, stars {LevelMenu.Menu.EnergyProgressController.starsToShow()} (energy limits {string.Join("/", data.stars)})");
 		EngineHost.Run(2);
 		foreach (var e in GameAnalytics.Events.Where(e => e.StartsWith("Source:dust")))

@@ -14,5 +14,5 @@ public class AchievementViewController : MonoBehaviour
 		infoLabel.text = inList ? loc.getByTag(achievement.RequirementAlias) : "+" + achievement.GetRewardAmount(achievement.Level);
 	}
 
-	public void PlayDustAnimtion() { dustTween.ResetAndTweenForward(); }
+	public void PlayDustAnimation() { dustTween.ResetAndTweenForward(); }
 }

@@ -72,7 +72,7 @@ public class AchievementsUIManager : SA.Pattern.Singleton<AchievementsUIManager>
         var goalPosition = new Vector2(achivGO.transform.position.x, achivGO.transform.position.y - bounds.size.y);
 
         MoveTo(achivGO, goalPosition, TWEEN_TIME);
-        achievHandler.PlayDustAnimtion();
+        achievHandler.PlayDustAnimation();
 
         // Timeline in real time: 0.45 s in, 2 s shown, 0.45 s out, then destroy, 2.9 s in total.
         ParallelProcesses.RunAfterRealDelay(this, TWEEN_TIME + SHOW_TIME, () =>

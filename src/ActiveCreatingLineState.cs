@@ -15,7 +15,7 @@ class ActiveCreatingLineState : CreatingLineState , LineState
 	/// If a link is released within 0.3 s of last snapping to a planet, it still attaches there, so
 	/// a finger sliding slightly off does not drop it.
 	/// </summary>
-	const float rememerMaxTime = 0.3f;
+	const float rememberMaxTime = 0.3f;
 	const int updatesToWait = 5;
 	WorldController rememberedWorld;
 	float rememberedTime;
@@ -99,7 +99,7 @@ class ActiveCreatingLineState : CreatingLineState , LineState
 
 	public void TouchEndingLogic()
 	{
-		if (myLine.SecondWorld == null && rememberedWorld != null && Time.time - rememberedTime < rememerMaxTime)
+		if (myLine.SecondWorld == null && rememberedWorld != null && Time.time - rememberedTime < rememberMaxTime)
 		{
 			
 			myLine.SecondWorld = rememberedWorld;

@@ -55,7 +55,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
     [SerializeField] private GameObject explosionPrefab;
     [SerializeField] private Material twoHealthExplosionMaterial;
 
-    private bool ignorCollisions = false;
+    private bool ignoreCollisions = false;
     private bool missionAccomplished = false;
 
     private bool isChild = false;
@@ -112,7 +112,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
     
     public void causeDamage(int damage, MonoBehaviour cause)
     {
-        myBehavior.RecieveDamage(damage, cause);
+        myBehavior.ReceiveDamage(damage, cause);
         OnDamaged(this);
     }
     
@@ -170,7 +170,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
         void UpdateWithTime(float dt);
         void IncreaseCounters();
         void DestroySelf();
-        void RecieveDamage(int size, MonoBehaviour cause);
+        void ReceiveDamage(int size, MonoBehaviour cause);
         int Damage { get; }
 
     }
@@ -202,7 +202,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
             HG.Game.Instance.LevelManager.increaseEnemyCount();
         }
 
-        public void RecieveDamage(int size, MonoBehaviour cause)
+        public void ReceiveDamage(int size, MonoBehaviour cause)
         {
             myEnemy.Health -= size;
         }
@@ -237,9 +237,9 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
             var mainVector = myEnemy.Target.position() - myEnemy.transform.position;
             // The spread is plus or minus maxAngle around mainAngle in the plane of the screen.
             // With maxAngle at 0 the point lies exactly on the main angle.
-            var derivationQuaternion = Quaternion.AngleAxis(mainAngle + maxAngle * (Random.value*2 - 1), Vector3.forward);
-            var derivationVector = derivationQuaternion * (r * mainVector.normalized);
-            return myEnemy.transform.position + derivationVector;
+            var deviationQuaternion = Quaternion.AngleAxis(mainAngle + maxAngle * (Random.value*2 - 1), Vector3.forward);
+            var deviationVector = deviationQuaternion * (r * mainVector.normalized);
+            return myEnemy.transform.position + deviationVector;
         }
 
         private void CreateChild(float angle)
@@ -296,7 +296,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
             CreateChild(10f);
             CreateChild(-10f);
             
-            HG.Game.Instance.LevelManager.UpdataTimeManager();
+            HG.Game.Instance.LevelManager.UpdateTimeManager();
         }
 
         public void IncreaseCounters()
@@ -305,7 +305,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
             HG.Game.Instance.LevelManager.increaseEnemyCount();            
         }
 
-        public void RecieveDamage(int size, MonoBehaviour cause)
+        public void ReceiveDamage(int size, MonoBehaviour cause)
         {
             lastDamageCause = cause;
             myEnemy.Health -= size;
@@ -383,7 +383,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
             
         }
 
-        public void RecieveDamage(int size, MonoBehaviour cause)
+        public void ReceiveDamage(int size, MonoBehaviour cause)
         {
             // The line that split the carrier overlaps the new children as they appear. A hit from
             // that line only makes an effect and leaves health alone.
@@ -472,8 +472,8 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
 
     private void MoveForward(UnityEngine.Vector3 direction, float dt)
     {
-        var normalDirecrtion = direction.normalized;
-        var toMove = speed * normalDirecrtion;
+        var normalDirection = direction.normalized;
+        var toMove = speed * normalDirection;
         // Position moves against the direction vector, because callers pass position minus target.
         // A negative dt, used while rewinding, moves the enemy back out along the same line.
         PositionCalculated = PositionCalculated - dt * toMove;
@@ -570,7 +570,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
 
     private void OnTriggerEnter2D(Collider2D coll)
     {
-        if (ignorCollisions) {
+        if (ignoreCollisions) {
             return;
         }
         if(coll.gameObject.tag == "Line")
@@ -645,7 +645,7 @@ public class EnemyController : MonoBehaviour, ITimeSpecific
     {
         // Collisions are ignored while running backwards, so hits are not taken again during a
         // rewind.
-        ignorCollisions = !forward;
+        ignoreCollisions = !forward;
         // Calculated values are taken from the transform when a time change starts, and written
         // back in StopTimeChanging.
         positionCalculated = transform.position;

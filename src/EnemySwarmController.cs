@@ -131,7 +131,7 @@ public class EnemySwarmController : MonoBehaviour
         
         arrowAngle = Mathf.Atan2(directArrow.y, directArrow.x) * Mathf.Rad2Deg;
         
-        var newRandomArrowNic = newArrowPosition + 0.35f * directArrow.normalized;
+        var arrowMainPosition = newArrowPosition + 0.35f * directArrow.normalized;
         
         // A NaN position is skipped, so the arrow stays where it last was.
         if (float.IsNaN(newArrowPosition[0])) {
@@ -139,7 +139,7 @@ public class EnemySwarmController : MonoBehaviour
         } else
         {
             arrow.transform.position = newArrowPosition;
-            arrowMain.position = newRandomArrowNic;
+            arrowMain.position = arrowMainPosition;
             arrowMain.eulerAngles = new Vector3(0, 0, arrowAngle);
         }
     }
@@ -284,13 +284,13 @@ public class EnemySwarmController : MonoBehaviour
 
         // Alpha rises from 0 at seeTime toward 1 as the arrival gets closer; 2.5s away gives an
         // alpha of 0.5. Scale stays at 0.5, because both ends are equal.
-        float speedCoefficien = timeToScreen / seeTime;
+        float speedCoefficient = timeToScreen / seeTime;
 
-        var scale = (startScale + (targetScale - startScale) * speedCoefficien);
+        var scale = (startScale + (targetScale - startScale) * speedCoefficient);
         this.arrowMain.transform.localScale = new Vector3(scale, scale, scale);
         
         var newColor = arrowMainSprite.color;
-        newColor.a = targetAlpha + (startAlpha - targetAlpha) * speedCoefficien;
+        newColor.a = targetAlpha + (startAlpha - targetAlpha) * speedCoefficient;
         arrowMainSprite.color = newColor;
         
         arrowLabel.text = timeToScreen.ToString("0.0s");
@@ -310,11 +310,11 @@ public class EnemySwarmController : MonoBehaviour
         // This is the distance from the closest enemy to where its path to the target crosses the
         // screen edge, divided by enemy speed. A distance of 2 at speed 0.5 gives 4s.
         var directToScreen = -1.0f * new Vector2(firstEnemyPosition.x - screenPos.x, firstEnemyPosition.y - screenPos.y);
-        var lenghtToScreen = directToScreen.magnitude;
+        var lengthToScreen = directToScreen.magnitude;
         
         var speed = EnemyController.Speed;
 
-        var result = lenghtToScreen / speed;
+        var result = lengthToScreen / speed;
         return result;
     }
 

@@ -88,7 +88,7 @@ public class GameOverController : MonoBehaviour
 
 	public event CloseMenu OnCloseMenu;
 
-	public MenuType GetCurrentMenyType()
+	public MenuType GetCurrentMenuType()
 	{
 		return currentMenuType;
 	}
@@ -289,10 +289,10 @@ public class GameOverController : MonoBehaviour
 	/// Each reward is granted at most once per level. Its reason flag is set as it is granted, and
 	/// one save covers them all.
 	/// </summary>
-	private void addRewards(int startsToShow)
+	private void addRewards(int starsToShow)
 	{
 		PlayerInfo.PlayerLevelInfo levelInfo = Game.Instance.Player.getInfoByName(Application.loadedLevelName);
-		if (startsToShow >= levelInfo.getMaxStars() && !levelInfo.isReasonCompleted(PlayerInfo.DustReason.Perfect))
+		if (starsToShow >= levelInfo.getMaxStars() && !levelInfo.isReasonCompleted(PlayerInfo.DustReason.Perfect))
 		{
 			levelInfo.setCompletedReason(PlayerInfo.DustReason.Perfect);
 			rewardsViewController.addReward(Game.Balance.perfectReward, HGLocalization.Instance.getByTag("menu_for_perfect"), "perfectLevel");

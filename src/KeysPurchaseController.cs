@@ -21,7 +21,7 @@ public class KeysPurchaseController : MonoBehaviour
 		var player = Game.Instance.Player;
 		if (player.DustAmount < Game.Balance.keysForPurchaseDustPrice)
 			return;
-		player.substractDust(Game.Balance.keysForPurchaseDustPrice, "keys");
+		player.subtractDust(Game.Balance.keysForPurchaseDustPrice, "keys");
 		player.AddKeys(Game.Balance.keysForPurchaseAmount, true, "dust");
 		GetWithDustPressed();
 	}

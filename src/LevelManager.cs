@@ -85,7 +85,7 @@ public class LevelManager : MonoBehaviour
 
 	public void decreaseEnemyCount() { enemiesCount--; }
 
-	public void UpdataTimeManager()
+	public void UpdateTimeManager()
 	{
 		HG.Game.Instance.TimeManager.SetDependants(timeDependants);
 	}
@@ -94,12 +94,12 @@ public class LevelManager : MonoBehaviour
 	{
 		timeDependants.Add(obj);
 		obj.OnReversableAction += HG.Game.Instance.TimeManager.RememberAction;
-		UpdataTimeManager();
+		UpdateTimeManager();
 	}
 
 	public void RemoveTimeDependant(ITimeSpecific obj)
 	{
 		timeDependants.Remove(obj);
-		UpdataTimeManager();
+		UpdateTimeManager();
 	}
 }

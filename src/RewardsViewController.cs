@@ -29,10 +29,10 @@ public class RewardsViewController: MonoBehaviour
 		centerScript = GetComponent<UICenterOnChild> ();
 	}
 
-	public void addReward ( int amount, string reason, string gameAnaliticsItemType ) 
+	public void addReward ( int amount, string reason, string gameAnalyticsItemType ) 
 	{
 		// Dust is credited as soon as the reward is added, before anything scrolls into view.
-		Game.Instance.Player.addDust ( amount, gameAnaliticsItemType, true );
+		Game.Instance.Player.addDust ( amount, gameAnalyticsItemType, true );
 
 		var rewardObject = NGUITools.AddChild ( grid.gameObject, dustRewardPrefab.gameObject );
 

@@ -226,27 +226,27 @@ public class TestingAllScenesSolutions : MonoBehaviour {
 		{
 			Instantiate(myObj.solutionPlayerPrefab);
 			HG.Game.Instance.getManager().OnWinning += delegate { 
-				HeartController[] hittedHearts = FindObjectsOfType<HeartController>();
-				string hittedMessage = string.Empty;
-				foreach(HeartController heat in hittedHearts)
+				HeartController[] hearts = FindObjectsOfType<HeartController>();
+				string hitMessage = string.Empty;
+				foreach(HeartController heart in hearts)
 				{
 					// Any heart with Health under 5 sets the same message, however many hearts
 					// match.
-					if (heat.Health < 5)
+					if (heart.Health < 5)
 					{
-						hittedMessage = "; some enemies passed (hearts broken)";
+						hitMessage = "; some enemies passed (hearts broken)";
 					}
 				}
 				EnergyProgressController energyController = GameObject.FindObjectOfType<EnergyProgressController>();
-				onLevelResult.Invoke("won with stars " + energyController.starsToShow(), hittedMessage); 
+				onLevelResult.Invoke("won with stars " + energyController.starsToShow(), hitMessage); 
 				// Fewer than 3 stars still counts as a win in the results, but it is also logged
 				// as an error.
 				if (energyController.starsToShow() < 3)
 				{
 					Debug.LogError(currentLevelName + " failed to win level with 3 stars"); 
 				}
-				if (hittedMessage != string.Empty)
-					Debug.LogError(currentLevelName + hittedMessage);
+				if (hitMessage != string.Empty)
+					Debug.LogError(currentLevelName + hitMessage);
 			}; 
 			HG.Game.Instance.getManager().timeHandler.SetInTime(myObj.timeScale, 0.2f);
 		}

@@ -54,10 +54,10 @@ public class WorldDeactivator : MonoBehaviour
 	
 	private void AddDeactivationTime( float deactivationTime )
 	{
-		float currentDeactTime = GetCurrentdeactivationTime();
+		float currentDeactTime = GetCurrentDeactivationTime();
 		// A lock that ran out earlier leaves a negative remainder; resetting it to zero means new
 		// time isn't eaten by it. Ended 2s ago plus 5 gives 5, not 3.
-		if ( GetCurrentdeactivationTime() < 0.0f )
+		if ( GetCurrentDeactivationTime() < 0.0f )
 			currentDeactTime = 0.0f;
 		currentDeactTime += deactivationTime;
 		
@@ -67,7 +67,7 @@ public class WorldDeactivator : MonoBehaviour
 			0.0f, maxDeactiveTime );
 	}
 	
-	private float GetCurrentdeactivationTime()
+	private float GetCurrentDeactivationTime()
 	{
 		return endOfDeactivation - Game.Instance.LevelManager.LevelTime;
 	}
@@ -153,7 +153,7 @@ public class WorldDeactivator : MonoBehaviour
 	private void VisibleUpdate()
 	{
 		// Remaining over maximum time sets the cutoff, so 5 of 10 seconds left gives 0.5.
-		float newCutoff = Mathf.Clamp01( GetCurrentdeactivationTime() / maxDeactiveTime );
+		float newCutoff = Mathf.Clamp01( GetCurrentDeactivationTime() / maxDeactiveTime );
 		
 		lockImage
 			.GetComponent<Renderer>()

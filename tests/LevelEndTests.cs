@@ -66,7 +66,7 @@ public class LevelEndTests : IDisposable
 		Load("Gate_sun");
 		Win();
 		var player = Game.Instance.Player;
-		Assert.Equal(MenuType.Victory, Menu.GetCurrentMenyType());
+		Assert.Equal(MenuType.Victory, Menu.GetCurrentMenuType());
 		Assert.True(Get<GameObject>(Menu, "perfectSprite").activeSelf);
 		Assert.All(Get<List<GameObject>>(Menu, "stars"), s => Assert.True(s.activeSelf));
 		Assert.True(Get<UILabel>(Menu, "energyNewRecordLabel").gameObject.activeSelf);
@@ -144,7 +144,7 @@ public class LevelEndTests : IDisposable
 		Game.Instance.HintsShown = hints;
 		Load("Lost");
 		Assert.True(Ended());
-		Assert.Equal(MenuType.GameOver, Menu.GetCurrentMenyType());
+		Assert.Equal(MenuType.GameOver, Menu.GetCurrentMenuType());
 		Assert.Contains(hints ? "\"nWith\":1" : "\"nNo\":1", JsonConvert.SerializeObject(Game.Instance.Player.getInfoByName("Lost")));
 		var tutorial = Get<OnMultipleFailSolutionTutorial>(Menu, "solutionTutorial");
 		Assert.Equal(shown != "", Get<GameObject>(Get<ShowSolutionViewController>(tutorial, "solutionViewController"), "glow").activeSelf);
@@ -165,7 +165,7 @@ public class LevelEndTests : IDisposable
 		LevelScene.Drag(new Vector2(0, 2), new Vector2(0, -2));
 		EngineHost.Step(8);
 		Manager.pauseGame();
-		Assert.Equal(MenuType.Pause, Menu.GetCurrentMenyType());
+		Assert.Equal(MenuType.Pause, Menu.GetCurrentMenuType());
 		Assert.True(Get<GameObject>(Menu, "pauseSprite").activeSelf);
 		Menu.resumeGame();
 		Assert.False(Menu.isDisplaying());
@@ -369,7 +369,7 @@ public class LevelEndTests : IDisposable
 		}, right[0], right[1], new Vector2(-2, -4), new Vector2(-2.2f, -4.3f), new Vector2(-1.8f, -4.3f), new Vector2(-2, -4.6f));
 		Load("Chain");
 		Assert.True(Ended());
-		Assert.Equal(MenuType.Victory, Menu.GetCurrentMenyType());
+		Assert.Equal(MenuType.Victory, Menu.GetCurrentMenuType());
 		Assert.Equal(2, Game.Instance.LevelManager.energyUsed);
 	}
 

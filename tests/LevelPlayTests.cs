@@ -185,7 +185,7 @@ public class LevelPlayTests
 		Assert.Equal(0, Level.getEnemiesCount());
 		Assert.Equal(5, heart.Health);
 		Assert.Equal(LevelState.Ended, Manager.getCurrentLevelState());
-		Assert.Equal(MenuType.Victory, Manager.GameOverController.GetCurrentMenyType());
+		Assert.Equal(MenuType.Victory, Manager.GameOverController.GetCurrentMenuType());
 	}
 
 	[Fact]
@@ -242,7 +242,7 @@ public class LevelPlayTests
 		Assert.Equal(-1, heart.Health);
 		Assert.Equal(3, HG.Game.Instance.gameStats.enemiesMissed);
 		Assert.Equal(0, Level.getEnemiesCount());
-		Assert.Equal(MenuType.GameOver, Manager.GameOverController.GetCurrentMenyType());
+		Assert.Equal(MenuType.GameOver, Manager.GameOverController.GetCurrentMenuType());
 		Manager.restartLevel();
 		Assert.Equal(LevelState.Rewinding, Manager.getCurrentLevelState());
 		Assert.True(EngineHost.RunUntil(() => Manager.getCurrentLevelState() == LevelState.Playing, 5));

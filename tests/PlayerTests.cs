@@ -57,7 +57,7 @@ public class PlayerTests
 		player.onDustChangedAnytime += d => seen.Add("anytime " + d);
 		player.addDust(30, "test");
 		player.addDust(5, "quiet", false);
-		player.substractDust(10, "keys");
+		player.subtractDust(10, "keys");
 		Assert.Equal(new[] { "30 saved", "anytime 30", "anytime 5", "-10 saved", "anytime -10" }, seen);
 		Assert.Equal(new[] { "Source:dust:30:test:dust30", "Source:dust:5:quiet:dust5", "Sink:dust:10:keys:dust10" }, GameAnalytics.Events);
 		Assert.Equal(25, Player.load().DustAmount);

@@ -50,7 +50,7 @@ namespace Achievements
     /// Missing settings get defaults at once and the list is rebuilt from the dictionary, so the id
     /// order from AchievementsIdList can change after this.
     /// </summary>
-    void CheckAchievementAvalability(string name)
+    void CheckAchievementAvailability(string name)
     {
       if (!SettingsAsDictionary.ContainsKey(name))
       {
@@ -64,22 +64,22 @@ namespace Achievements
 
     internal List<int> CountsToUnlockLevel(string name)
     {
-      CheckAchievementAvalability(name);
+      CheckAchievementAvailability(name);
       return SettingsAsDictionary[name].countsToUnlockLevel;
     }
     internal List<int> LevelRewardAmounts(string name)
     {
-      CheckAchievementAvalability(name);
+      CheckAchievementAvailability(name);
       return SettingsAsDictionary[name].levelRewardAmounts;
     }
     internal string ViewNameAlias(string name)
     {
-      CheckAchievementAvalability(name);
+      CheckAchievementAvailability(name);
       return SettingsAsDictionary[name].viewNameAlias;
     }
     internal string RequirementAlias(string name)
     {
-      CheckAchievementAvalability(name);
+      CheckAchievementAvailability(name);
       return SettingsAsDictionary[name].requirementAlias;
     }
 
@@ -116,7 +116,7 @@ namespace Achievements
   [Serializable]
   public class DustEarned : Achievement
   {
-    public DustEarned(string acheivementName, AchievmentsSettings settings, Dictionary<string, int> counterDictionary, PlayerInfo.Player player) : base(acheivementName, settings, counterDictionary)
+    public DustEarned(string achievementName, AchievmentsSettings settings, Dictionary<string, int> counterDictionary, PlayerInfo.Player player) : base(achievementName, settings, counterDictionary)
     {
       // Only gains count, so spending dust never lowers this achievement.
       player.onDustChangedAnytime += (int delta) =>
@@ -167,7 +167,7 @@ namespace Achievements
   [Serializable]
   public abstract class LevelAchievement : Achievement
   {
-    public LevelAchievement(string acheivementName, AchievmentsSettings settings, Dictionary<string, int> counterDictionary) : base(acheivementName, settings, counterDictionary)
+    public LevelAchievement(string achievementName, AchievmentsSettings settings, Dictionary<string, int> counterDictionary) : base(achievementName, settings, counterDictionary)
     {
     }
     public abstract void LevelFinishedBetter(PlayerInfo.PlayerLevelInfo cached, PlayerInfo.EndLevelInfo now, PlayerInfo.EndLevelInfo bestThisSession);
@@ -188,8 +188,8 @@ namespace Achievements
     protected static bool PerfectLevelPassFirstTime(PlayerInfo.PlayerLevelInfo cached, PlayerInfo.EndLevelInfo now, PlayerInfo.EndLevelInfo bestThisSession)
     {
       bool lastSessionIsPerfectLevel = bestThisSession != null && bestThisSession.starsCount >= 3;
-      bool lastHisoryIsPerfecinLevel = cached.isMaxStars();
-      bool result = !lastHisoryIsPerfecinLevel && !lastSessionIsPerfectLevel && now.starsCount == 3;
+      bool lastHistoryIsPerfectLevel = cached.isMaxStars();
+      bool result = !lastHistoryIsPerfectLevel && !lastSessionIsPerfectLevel && now.starsCount == 3;
       return result;
     }
   }
@@ -199,7 +199,7 @@ namespace Achievements
   {
     Func<PlayerInfo.PlayerLevelInfo, bool> condition;
 
-    public PassLevels(string acheivementName, AchievmentsSettings settings, Dictionary<string, int> counterDictionary, Func<PlayerInfo.PlayerLevelInfo, bool> condition) : base(acheivementName, settings, counterDictionary)
+    public PassLevels(string achievementName, AchievmentsSettings settings, Dictionary<string, int> counterDictionary, Func<PlayerInfo.PlayerLevelInfo, bool> condition) : base(achievementName, settings, counterDictionary)
     {
       this.condition = condition;
     }
@@ -216,7 +216,7 @@ namespace Achievements
   public class PerfectLevels : LevelAchievement
   {
     Func<PlayerInfo.PlayerLevelInfo, bool> condition;
-    public PerfectLevels(string acheivementName, AchievmentsSettings settings, Dictionary<string, int> counterDictionary, Func<PlayerInfo.PlayerLevelInfo, bool> condition) : base(acheivementName, settings, counterDictionary)
+    public PerfectLevels(string achievementName, AchievmentsSettings settings, Dictionary<string, int> counterDictionary, Func<PlayerInfo.PlayerLevelInfo, bool> condition) : base(achievementName, settings, counterDictionary)
     {
       this.condition = condition;
     }

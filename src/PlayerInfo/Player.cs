@@ -241,10 +241,10 @@ namespace PlayerInfo
 		/// notify only gates onDustChanged, and onDustChangedAnytime always fires. The save happens
 		/// before either listener runs.
 		/// </summary>
-		public void addDust(int amount, string gameAnaliticsItemType = "unregistered",bool notify = true)
+		public void addDust(int amount, string gameAnalyticsItemType = "unregistered",bool notify = true)
 		{
 			DustAmount = DustAmount + amount;
-			GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "dust", amount, gameAnaliticsItemType, "dust" + amount);
+			GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "dust", amount, gameAnalyticsItemType, "dust" + amount);
 			save();
 			if(notify && onDustChanged != null)
 				onDustChanged(amount);
@@ -255,10 +255,10 @@ namespace PlayerInfo
 		/// <summary>
 		/// The amount is subtracted unchecked, so callers must check DustAmount first.
 		/// </summary>
-		public void substractDust(int amount, string gameAnaliticsItemType="unregistered")
+		public void subtractDust(int amount, string gameAnalyticsItemType="unregistered")
 		{
 			DustAmount = DustAmount - amount;
-			GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "dust", amount, gameAnaliticsItemType, "dust" + amount);
+			GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "dust", amount, gameAnalyticsItemType, "dust" + amount);
 			save();
 			if(onDustChanged != null)
 				onDustChanged(-amount);
@@ -306,7 +306,7 @@ namespace PlayerInfo
 		/// with 2 keys, max 5 and no cooldown, spending 1 sets the timestamp to now plus
 		/// keyCooldown.
 		/// </summary>
-		public bool SpendKeys(int amount, string gameAnaliticsItemType = "unregistered")
+		public bool SpendKeys(int amount, string gameAnalyticsItemType = "unregistered")
 		{
 			if (KeysAmount < amount)
 			{
@@ -322,7 +322,7 @@ namespace PlayerInfo
 				}
 			}
 			OnKeysChanged();
-			GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "keys", amount, gameAnaliticsItemType, "keys" + amount);
+			GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "keys", amount, gameAnalyticsItemType, "keys" + amount);
 			save();
 			return true;
 		}
@@ -331,7 +331,7 @@ namespace PlayerInfo
 		/// AddKeys never starts a cooldown. Below max, an existing timestamp is kept, and reaching
 		/// max clears it.
 		/// </summary>
-		public void AddKeys(int amount, bool notify = true, string gameAnaliticsItemType = "unregistered")
+		public void AddKeys(int amount, bool notify = true, string gameAnalyticsItemType = "unregistered")
 		{
 			KeysAmount += amount;
 			if (KeysAmount >= BalanceData.maxKeys)
@@ -341,7 +341,7 @@ namespace PlayerInfo
 			}
 			if (notify)
 				OnKeysChanged();
-			GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "keys", amount, gameAnaliticsItemType, "keys" + amount);
+			GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "keys", amount, gameAnalyticsItemType, "keys" + amount);
 			save();
 		}
 
