@@ -75,13 +75,13 @@ public class EditorMapConnectionBehaviour : MonoBehaviour
 
 	private void updateName()
 	{
-		base.gameObject.name = connection.from.gameObject.name + " -> " + connection.to.gameObject.name;
+		gameObject.name = connection.from.gameObject.name + " -> " + connection.to.gameObject.name;
 	}
 
 	private void updatePosition()
 	{
 		Vector3 position = (connection.from.transform.position + connection.to.transform.position) / 2f;
-		base.transform.position = position;
+		transform.position = position;
 	}
 
 	private void updateSize()
@@ -97,6 +97,6 @@ public class EditorMapConnectionBehaviour : MonoBehaviour
 		Vector3 direction = connection.to.transform.localPosition - connection.from.transform.localPosition;
 		// A node straight above gives 90.
 		float z = Mathf.Rad2Deg * Mathf.Atan2(direction.y, direction.x);
-		base.transform.eulerAngles = new Vector3(0f, 0f, z);
+		transform.eulerAngles = new Vector3(0f, 0f, z);
 	}
 }

@@ -52,7 +52,7 @@ public class EditorMapNodeBehaviour : MonoBehaviour
 		get
 		{
 			LevelData levelData = new LevelData();
-			levelData.sceneName = base.gameObject.name;
+			levelData.sceneName = gameObject.name;
 			levelData.storyTag = storyTag;
 			levelData.storyShard = showShard;
 			levelData.stars.Add(oneStar);

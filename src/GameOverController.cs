@@ -134,36 +134,36 @@ public class GameOverController : MonoBehaviour
 		currentMenuType = type;
 		Game.Instance.SoundPlayer.PlaySound("Sounds/sound/show_menu", 1f);
 		Game.Instance.getManager().enableBlur(1f);
-		NGUITools.SetActive(base.gameObject, state: true);
-		menuPanelController.gameObject.SetActive(value: true);
+		NGUITools.SetActive(gameObject, true);
+		menuPanelController.gameObject.SetActive(true);
 		statsContainerController.setStats(Game.Instance.gameStats.enemiesMissed, Game.Instance.gameStats.linesCreated);
 		// Levels that cannot be skipped get no solution button. Nothing in this class turns it
 		// back on.
 		if (!completionManager.canBeSkipped())
 		{
-			showSolutionButton.SetActive(value: false);
+			showSolutionButton.SetActive(false);
 		}
 		updateStarCountLabels();
 		// Every title sprite and button group is switched off first, so only the ones the switch
 		// picks stay visible, including after replacing a pause.
-		pauseSprite.SetActive(value: false);
-		gameoverSprite.SetActive(value: false);
-		victorySprite.SetActive(value: false);
-		perfectSprite.SetActive(value: false);
-		NGUITools.SetActive(pauseButtons, state: false);
-		NGUITools.SetActive(gameoverButtons, state: false);
-		NGUITools.SetActive(victoryButtons, state: false);
+		pauseSprite.SetActive(false);
+		gameoverSprite.SetActive(false);
+		victorySprite.SetActive(false);
+		perfectSprite.SetActive(false);
+		NGUITools.SetActive(pauseButtons, false);
+		NGUITools.SetActive(gameoverButtons, false);
+		NGUITools.SetActive(victoryButtons, false);
 		bool playFade = true;
 		switch (type)
 		{
 		case MenuType.Pause:
-			pauseSprite.SetActive(value: true);
-			NGUITools.SetActive(pauseButtons, state: true);
+			pauseSprite.SetActive(true);
+			NGUITools.SetActive(pauseButtons, true);
 			break;
 		case MenuType.GameOver:
 		{
-			gameoverSprite.SetActive(value: true);
-			NGUITools.SetActive(gameoverButtons, state: true);
+			gameoverSprite.SetActive(true);
+			NGUITools.SetActive(gameoverButtons, true);
 			// No stars were earned, so the star thresholds are dimmed to 40% opacity.
 			foreach (UILabel starCountLabel in starCountLabels)
 			{
@@ -191,7 +191,7 @@ public class GameOverController : MonoBehaviour
 				showStory(completionManager.levelStoryTag);
 				playFade = false;
 				levelPanelController.playAnimForward();
-				fireworksObject.SetActive(value: false);
+				fireworksObject.SetActive(false);
 			}
 			Game.Instance.failedInARow = 0;
 			break;
@@ -253,22 +253,22 @@ public class GameOverController : MonoBehaviour
 		// Three or more stars count as perfect, which also hides the solution button.
 		if (starCount >= 3)
 		{
-			perfectSprite.SetActive(value: true);
-			showSolutionButton.SetActive(value: false);
+			perfectSprite.SetActive(true);
+			showSolutionButton.SetActive(false);
 		}
 		else
 		{
-			victorySprite.SetActive(value: true);
+			victorySprite.SetActive(true);
 		}
 		addRewards(starCount);
-		NGUITools.SetActive(victoryButtons, state: true);
+		NGUITools.SetActive(victoryButtons, true);
 		setStarsVisible(energyProgressController.starsToShow());
 		PlayerInfo.PlayerLevelInfo levelInfo = Game.Instance.Player.getInfoByName(Application.loadedLevelName);
 		// It is a new record when the level was never completed before or this run used less
 		// energy than the stored minimum.
 		if (!levelInfo.isCompleted() || Game.Instance.LevelManager.energyUsed < levelInfo.EnergyUsedMin)
 		{
-			energyNewRecordLabel.gameObject.SetActive(value: true);
+			energyNewRecordLabel.gameObject.SetActive(true);
 		}
 		PlayerInfo.EndLevelInfo endLevelInfo = new PlayerInfo.EndLevelInfo(Application.loadedLevelName, Game.Instance.CurrentMapLevelInfo.galaxyName, Game.Instance.LevelManager.energyUsed, energyProgressController.starsToShow(), Game.Instance.HintsShown, wasCompleted: true);
 		Game.Instance.Player.updateStatisticWithInfo(endLevelInfo);
@@ -451,7 +451,7 @@ public class GameOverController : MonoBehaviour
 		Game.Instance.getManager().enableBlur(1f);
 		showVictory();
 		playAppearingAnim();
-		fireworksObject.SetActive(value: true);
+		fireworksObject.SetActive(true);
 		HeartController heartController = UnityEngine.Object.FindObjectOfType<HeartController>();
 		if (heartController != null && heartController.goldBorder.activeSelf)
 		{
