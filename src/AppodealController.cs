@@ -159,7 +159,7 @@ public class AppodealController : MonoBehaviour, IPermissionGrantedListener, IRe
         Appodeal.setTesting(false);
         Appodeal.disableLocationPermissionCheck();
 
-        TurnComponentsObOff ();
+        TurnComponentsOnOff ();
 
         TurnCachingOn ();
 
@@ -176,7 +176,7 @@ public class AppodealController : MonoBehaviour, IPermissionGrantedListener, IRe
         Appodeal.setRewardedVideoCallbacks(this);
     }
 
-    void TurnComponentsObOff ()
+    void TurnComponentsOnOff ()
     {
         Appodeal.setSmartBanners(false);
 
